@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class BaseItemTransform
+{
+    public Vector3 position;
+    public Vector3 scale;
+    public Quaternion rotation;
+
+    public BaseItemTransform()
+    {
+
+    }
+
+}

@@ -1,0 +1,168 @@
+using UnityEngine;
+using System;
+
+public class Coin : BaseItem {
+
+	// Use this for initialization
+	void Start () {
+
+		Initialize ();
+	}
+
+
+	public override void doOnLevelLoad() {
+		
+		base.doOnLevelLoad ();
+	}
+	
+	public override void doOnLevelPlay() {
+		
+		base.doOnLevelPlay ();
+	}
+	
+	protected override void doOnPlayerGet() {
+		
+		base.doOnPlayerGet ();
+	}
+	
+	protected override void doOnPlayerDrop() {
+		
+		base.doOnPlayerDrop ();
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+		if (_state == BaseItemState.hidden) {
+			return;
+		}
+		
+		if (_game == null) {
+			return;
+		}
+
+		if (_game.goCharacter == null) {
+			return;
+		}
+
+		_speedOfPlayer = _game.goVehicle.rigidbody.velocity.magnitude / _game.inventory.selectedWheels.wheelsMaxVelocity;
+
+		if (_state == BaseItemState.idle) {
+
+			transform.Rotate (transform.up * Time.deltaTime * _speedRotation);
+
+			if(((_game.stateGameCurrent & Game.GameState.Playing) == Game.GameState.Playing) && Vector3.Distance(transform.position, _game.goCharacter.transform.position) < _proximityToPlayerAttractTrigger) {
+				_state = BaseItemState.playerproximitytriggered;
+			}
+
+			return;
+		}
+		
+		if (_state == BaseItemState.playerproximitytriggered) {
+
+			transform.Rotate (transform.up * Time.deltaTime * _speedRotation * 2.0f);
+
+			transform.position = Vector3.MoveTowards(transform.position, _game.goCharacter.transform.position, Time.deltaTime * _speedAttract + _speedOfPlayer * _game.inventory.selectedWheels.wheelsMaxVelocity * Time.deltaTime);
+
+			if(Vector3.Distance(transform.position, _game.goCharacter.transform.position) < _proximityToPlayerCollectTrigger) {
+
+				_state = BaseItemState.gettingpickedup;
+
+				_indexLogicStep = 0;
+
+				_timerLogicStep = 0.6f;
+			}
+
+			return;
+		}
+		
+		if (_state == BaseItemState.gettingpickedup) {
+
+			switch(_indexLogicStep) {
+
+			case 0:
+
+				transform.position = Vector3.MoveTowards(transform.position, _game.goCharacter.transform.position, Time.deltaTime * _speedAttract + _speedOfPlayer * _game.inventory.selectedWheels.wheelsMaxVelocity * Time.deltaTime);
+				
+				transform.Rotate (transform.up * Time.deltaTime * _speedRotation * 3.0f);
+				
+				transform.localScale = Vector3.Lerp (transform.localScale, Vector3.zero, 2.0f * Time.deltaTime);
+				
+				_timerLogicStep -= Time.deltaTime;
+				
+				if (_timerLogicStep <= 0.0f) {
+					
+					_indexLogicStep ++;
+				}
+
+				break;
+
+			case 1:
+
+				doOnPlayerGet();
+
+				break;
+			}
+		}
+
+		if (_state == BaseItemState.gettingdropped) {
+			
+			switch(_indexLogicStep) {
+
+			case 0:
+
+				gameObject.transform.position = _game.goCharacter.transform.position;
+
+				gameObject.transform.localScale = Vector3.Lerp (transform.localScale, Vector3.one, 2.0f * Time.deltaTime);
+
+				if(this.gameObject.GetComponent<Rigidbody>() == null) {
+					this.gameObject.AddComponent<Rigidbody>();
+				}
+
+				if(this.gameObject.GetComponent<BoxCollider>() == null) {
+					this.gameObject.AddComponent<BoxCollider>();
+				}
+				else {
+					this.gameObject.GetComponent<BoxCollider>().isTrigger = false;
+				}
+
+				gameObject.rigidbody.useGravity = true;
+
+				gameObject.rigidbody.freezeRotation = true;
+
+				this.gameObject.GetComponent<BoxCollider>().enabled = true;
+
+				gameObject.rigidbody.AddForce((new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(-1.0f, 1.0f), UnityEngine.Random.Range(-1.0f, 1.0f))) * UnityEngine.Random.Range(400.0f, 800.0f));
+
+				_timerLogicStep = 2.5f;
+				
+				_indexLogicStep ++;
+
+				break;
+			case 1:
+
+				_timerLogicStep -= Time.deltaTime;
+
+				if(_timerLogicStep <= 0.0f) {
+
+					_indexLogicStep ++;
+
+					Destroy(gameObject.GetComponent<BoxCollider>());
+
+					Destroy(gameObject.GetComponent<Rigidbody>());
+				}
+
+				break;
+				
+			case 2:
+
+				doOnPlayerDrop();
+
+				break;
+
+			}
+		}
+	}
+
+	
+}
