@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using CapsLockSolutions = LanvoTia;
 
 #pragma warning disable 108,114
 

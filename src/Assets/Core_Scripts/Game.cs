@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using CapsLockSolutions = LanvoTia;
 
 public partial class Game : MonoBehaviour { 
 	private void UpdateNavigationForLevelSelectButtons() {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
+using CapsLockSolutions = LanvoTia;
 using UnityEngine.EventSystems;
 
 public partial class Game : MonoBehaviour

@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Holoville.HOTween;
-using Holoville.HOTween.Core;
-using PathologicalGames;
 using LanvoTia;
-using LanvoTia.Tween;
 using PlayerPrefs = LanvoTia.PlayerPrefs;
 
 public partial class Game : MonoBehaviour

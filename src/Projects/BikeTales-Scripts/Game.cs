@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Prime31;
 using LanvoTia;
 using UnityEngine.UI;
 using PlayerPrefs = LanvoTia.PlayerPrefs;

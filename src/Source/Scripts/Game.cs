@@ -293,8 +293,116 @@ public partial class Game : MonoBehaviour {
 		for(int coinIndex = 0; coinIndex < listSegmentRootCoins.Count; coinIndex++) {
 			gameObject = listSegmentRootCoins[coinIndex];
 			coin = gameObject.GetComponent<Coin>();
-			if(coin.GetLocation() == Item.Location.SCENE) {
+			if(coin.GetLocation() == BaseItem.BaseItemLocation.world) {
 				coin.doOnLevelPlay();
+			}
+		}
+	}
+
+	public void LoadLevel(string key) {
+
+		level.currentLevel = level.dictLevels[key];
+		level.currentLevel.key = key;
+		PlayerPrefs.SetString("LastLevelLoaded", key);
+
+		// A level with a theme is generated from its seed.
+		bool isGenerated = level.currentLevel.theme != LevelValue.LevelTheme.None;
+		if(isGenerated) {
+			level.BuildRandomTables();
+		}
+
+		// Remove the previous level.
+		GameObject goRootSegments = GameObject.Find("RootSegments");
+		if(goRootSegments != null) {
+			DestroyImmediate(goRootSegments);
+		}
+		goRootSegments = new GameObject("RootSegments");
+
+		// Place the segments end to end.
+		listSegmentRootCoins.Clear();
+		segmentInstances = new GameObject[level.currentLevel.segments.Length];
+		Vector3 positionSegment = Vector3.zero;
+		for(int i = 0; i < segmentInstances.Length; i++) {
+			GameObject goSegment = (GameObject)Instantiate(Resources.Load((isGenerated ? "Prefabs/Endless/" : "Prefabs/Levels/") + level.currentLevel.segments[i], typeof(GameObject)), positionSegment, Quaternion.identity);
+			goSegment.transform.parent = goRootSegments.transform;
+			GameObject goEndpoint = getChildGameObject(goSegment, "Endpoint");
+			if(goEndpoint != null) {
+				positionSegment = goEndpoint.transform.position;
+			}
+			if(isGenerated) {
+				level.PopulateSegmentRandomly(goSegment);
+				level.GridPopulateSegment(goSegment);
+			}
+			FindAndAddSegmentCoinsToList(goSegment);
+			segmentInstances[i] = goSegment;
+		}
+
+		// Place the stars where this level has them.
+		for(int i = 0; i < goStars.Length; i++) {
+			if(level.currentLevel.starPositions != null && i < level.currentLevel.starPositions.Length) {
+				goStars[i].transform.position = level.currentLevel.starPositions[i];
+			}
+			goStars[i].GetComponent<Star>().doOnLevelLoad();
+		}
+
+		// Locate the finish targets and the grand star.
+		finishTargetsOff = new GameObject[5];
+		finishTargetsOn = new GameObject[5];
+		string[] finishTargetNames = { "Red", "White1", "Black1", "White2", "Black2" };
+		Transform[] arrayLevelTransforms = goRootSegments.GetComponentsInChildren<Transform>(true);
+		foreach(Transform trans in arrayLevelTransforms) {
+			for(int i = 0; i < 5; i++) {
+				if(trans.name == "TargetCollider_" + finishTargetNames[i] + "_Off") {
+					finishTargetsOff[i] = trans.gameObject;
+				}
+				if(trans.name == "TargetCollider_" + finishTargetNames[i] + "_On") {
+					finishTargetsOn[i] = trans.gameObject;
+				}
+			}
+		}
+		GrandStar[] arrayGrandStars = goRootSegments.GetComponentsInChildren<GrandStar>(true);
+		goGrandStar = null;
+		if(arrayGrandStars.Length > 0) {
+			goGrandStar = arrayGrandStars[0].gameObject;
+			arrayGrandStars[0].doOnLevelLoad();
+		}
+
+		// The level's particles.
+		if(particlesLevel != null) {
+			Destroy(particlesLevel.gameObject);
+		}
+		GameObject goParticles = (GameObject)Instantiate(Resources.Load("Prefabs/Particles/" + level.currentLevel.particles, typeof(GameObject)));
+		particlesLevel = goParticles.GetComponent<ParticleSystem>();
+
+		isLoadingComplete = true;
+	}
+
+	void ActivateAvailableStars() {
+
+		score.starGroupOnPlay = GetStarGroupWorkingOn(level.currentLevel.key);
+		if(score.starGroupOnPlay == 3 && PlayerPrefs.GetInt("Star" + level.currentLevel.key + "-10") > 0) {
+			score.starGroupOnPlay = 4;
+		}
+
+		// Only the stars of the group being worked on are shown.
+		for(int i = 0; i < goStars.Length; i++) {
+			if(i / 3 == score.starGroupOnPlay) {
+				Star star = goStars[i].GetComponent<Star>();
+				star.setOnPlayerGet(onGetItem);
+				star.doOnLevelPlay();
+			}
+			else {
+				goStars[i].SetActive(false);
+			}
+		}
+		if(goGrandStar != null) {
+			if(score.starGroupOnPlay == 3) {
+				GrandStar grandStar = goGrandStar.GetComponent<GrandStar>();
+				grandStar.setOnPlayerGet(onGetItem);
+				grandStar.doOnLevelPlay();
+			}
+			else {
+				goGrandStar.SetActive(false);
 			}
 		}
 	}

@@ -702,8 +702,8 @@ public partial class Game : MonoBehaviour {
 					if (this.goSpring.activeSelf && inventory.selectedSpring.key == "Spring_4")
 					{
 						GoTweenFlow flow = new GoTweenFlow();
-						flow.insert(0f, new GoTween(this.getChildGameObject(goSpring, "ParticleSystemRocketSmokeRight").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
-						flow.insert(0f, new GoTween(this.getChildGameObject(goSpring, "ParticleSystemRocketSmokeLeft").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
+						flow.insert(0f, new GoTween(getChildGameObject(goSpring, "ParticleSystemRocketSmokeRight").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
+						flow.insert(0f, new GoTween(getChildGameObject(goSpring, "ParticleSystemRocketSmokeLeft").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
 						flow.insert(0f, new GoTween(this.goSpring.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.zero).setEaseType(GoEaseType.SineOut)));
 
 						

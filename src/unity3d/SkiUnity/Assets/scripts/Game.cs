@@ -93,15 +93,19 @@ public partial class Game : MonoBehaviour {
 	public Score score;
 
 	public enum CharacterState {
+		None = 0,
 		Standing,
 		Dancing,
 		Teleporting,
 		Driving,
 		UsingParachute,
 		InstanceGone,
+		Attached = 1 << 3,
+		Detached = 1 << 4,
 	}
 	
 	public enum VehicleState {
+		None = 0,
 		Instanced,
 		InAir,
 		Transforming,
@@ -110,6 +114,9 @@ public partial class Game : MonoBehaviour {
 		InstanceGone,
 		TutorialGrounded,
 		TutorialInAir,
+		InFlight = 1 << 4,
+		InMotion = 1 << 5,
+		Crashed = 1 << 6,
 	}
 	
 	public CharacterState stateCharacter = CharacterState.Standing;
@@ -166,17 +173,24 @@ public partial class Game : MonoBehaviour {
 	
 	VehicleDefinition defVehicle;
 	public enum GameState {
+		None = 0,
 		NotPlaying, 
 		Tutorial,
 		PlayingLoading,
 		PlayingGo,
 		PlayingBoostTime,
-		FinishLine,
+		FinishLine = 1 << 3,
 		Finished,
-		Crashed
+		Crashed = 1 << 4,
+		TitleScreen = 1 << 5,
+		LevelSelect = 1 << 6,
+		Loading = 1 << 7,
+		Playing = 1 << 8,
+		InstantReplay = 1 << 9
 	}
 	
 	public enum InterfaceState {
+		None,
 		Loading,
 		TitleScreen,
 		MainMenu,
@@ -199,7 +213,19 @@ public partial class Game : MonoBehaviour {
 		TeaserTrailer,
 		TeaserTrailerSign,
 		ChooseControlStyle,
-		Back
+		Back,
+		Crashed,
+		FinishLine,
+		Equipment,
+		Store,
+		Stats,
+		Development,
+		Crown
+	}
+
+	public enum InputInterface {
+		AnchoredJoystickSlider = 0,
+		FixedJoystickSlider = 1
 	}
 	
 	Vector3 lastVehicleFacing;
@@ -258,7 +284,6 @@ public partial class Game : MonoBehaviour {
 	public Level level;
 	ParticleSystem particlesLevel;
 	Vector3 positionParticlesLevel;
-	GhostRacer instantReplay;
 	bool isControllerConnected;
 	#endregion
 	

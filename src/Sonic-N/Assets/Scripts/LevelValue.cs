@@ -1,0 +1,66 @@
+using UnityEngine;
+
+// One level's definition, as Level() lists them
+public class LevelValue
+{
+    public enum LevelObjective { Tutorial, Stars, FlyBy };
+    public enum LevelTheme { None, Grass };
+
+    public string key;
+    public string name;
+    public string music;
+    public string skybox;
+    public string particles;
+    public string light;
+    public LevelObjective objective;
+    public Vector3[] starPositions;
+    public string[] segments;
+    public int starCost;
+    public LevelTheme theme;
+    public int seed;
+    public int segmentcount;
+
+    public int indexTutorialStep;
+    public float timerTutorial;
+    public bool isTutorialWaitingOnInput;
+
+    // The tutorial
+    public LevelValue(string name, string music, string skybox, string particles, string light, string[] segments)
+    {
+        this.name = name;
+        this.music = music;
+        this.skybox = skybox;
+        this.particles = particles;
+        this.light = light;
+        this.segments = segments;
+        this.objective = LevelObjective.Tutorial;
+    }
+
+    // A level generated from a theme and a seed
+    public LevelValue(string name, string music, string skybox, string particles, string light, LevelTheme theme, int seed, int segmentcount)
+    {
+        this.name = name;
+        this.music = music;
+        this.skybox = skybox;
+        this.particles = particles;
+        this.light = light;
+        this.theme = theme;
+        this.seed = seed;
+        this.segmentcount = segmentcount;
+        this.objective = LevelObjective.FlyBy;
+    }
+
+    // A level whose stars are to be collected
+    public LevelValue(string name, string music, string skybox, string particles, string light, Vector3[] starPositions, string[] segments, int starCost)
+    {
+        this.name = name;
+        this.music = music;
+        this.skybox = skybox;
+        this.particles = particles;
+        this.light = light;
+        this.starPositions = starPositions;
+        this.segments = segments;
+        this.starCost = starCost;
+        this.objective = LevelObjective.Stars;
+    }
+}
