@@ -83,7 +83,7 @@ public class BaseEnemyCube : MonoBehaviour {
     }
 
     protected virtual void Update() {
-        if(objPlayer == null) { return;}
+        if(objPlayer == null) { objPlayer = GameObject.FindGameObjectWithTag("Player"); return;}
 
         timeOnThisStep += Time.deltaTime;
 

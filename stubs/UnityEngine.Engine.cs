@@ -17,6 +17,19 @@ namespace UnityEngine
 		// When set, exceptions thrown by scripts are passed here (as Unity logs them) instead of thrown.
 		public static Action<Exception> OnException;
 
+		// Host hooks (the example's scene): FindMissing(path) is asked when GameObject.Find finds nothing
+		// (it may make the object, or return null); MissingComponent(go, type) when GetComponent finds none.
+		public static Func<string, GameObject> FindMissing;
+		public static Func<GameObject, Type, Component> MissingComponent;
+
+		// Host: the live scene objects (not prefabs), in creation order.
+		public static List<GameObject> Objects()
+		{
+			List<GameObject> list = new List<GameObject>();
+			foreach (GameObject g in all) if (!g.isDestroyed && !g.transform.root.gameObject.asset) list.Add(g);
+			return list;
+		}
+
 		public static void Reset()
 		{
 			foreach (GameObject g in new List<GameObject>(all))
@@ -30,6 +43,8 @@ namespace UnityEngine
 			AudioListener.volume = 1f;
 			AudioListener.pause = false;
 			EventSystems.EventSystem.current = null;
+			FindMissing = null;
+			MissingComponent = null;
 		}
 
 		public static void Run(float seconds)
@@ -163,6 +178,11 @@ namespace UnityEngine
 		}
 
 		internal static GameObject Find(string path)
+		{
+			GameObject found = FindLive(path);
+			return found == null && FindMissing != null ? FindMissing(path) : found;
+		}
+		static GameObject FindLive(string path)
 		{
 			bool rooted = path.StartsWith("/");
 			string[] parts = path.Trim('/').Split('/');

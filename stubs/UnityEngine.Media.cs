@@ -38,7 +38,9 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f;
+		float vol = 1f;
+		// Unity clamps the volume to 0..1 when set (MusicController counts on it to reach silence).
+		public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }
 		public float pitch = 1f;
 		public bool loop, mute, playOnAwake = true;
 		public bool isPlaying;

@@ -112,7 +112,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in components)
 				if (!c.isDestroyed && type.IsInstanceOfType(c)) return c;
-			return null;
+			return Engine.MissingComponent != null && !isDestroyed ? Engine.MissingComponent(this, type) : null;
 		}
 		public Component GetComponent(string type)
 		{
