@@ -5,8 +5,8 @@ using PlayerPrefs = LanvoTia.PlayerPrefs;
 public class Achievements {
 
 	public enum AchievementType {
-		WORLD2, WORLD3, WORLD4, STARS, YELLOWSTARS, REDSTARS, PURPLESTARS, GRANDSTARS, COINS, COINSINROUND, FINISHES, BULLSEYES, ENTIRETARGET,
-		JUMPS, FLIGHTDISTANCE, FLIPSINJUMP, HITLAVA, HITWATER, HITFISH, HITCOW, HITBIRD, NOSPRING, NOPARACHUTE, NOROCKET, NOEQUIPMENT
+		WORLD2, WORLD3, WORLD4, YELLOWSTARS, REDSTARS, PURPLESTARS, GRANDSTARS, COINS, FINISHES, BULLSEYES,
+		ENTIRETARGET, JUMPS, FLIGHTDISTANCE, FLIPSINJUMP, HITLAVA, HITFISH, HITCOW, HITBIRD, NOROCKET, NOEQUIPMENT
 	}
 
 	public class AchievementValue {
@@ -27,13 +27,11 @@ public class Achievements {
 		{ AchievementType.WORLD2, new AchievementValue("World 2 Unlocked", "Collect 18 stars.", "World2", "metricTotalStars", 18) },
 		{ AchievementType.WORLD3, new AchievementValue("World 3 Unlocked", "Collect 54 stars.", "World3", "metricTotalStars", 54) },
 		{ AchievementType.WORLD4, new AchievementValue("World 4 Unlocked", "Collect 100 stars.", "World4", "metricTotalStars", 100) },
-		{ AchievementType.STARS, new AchievementValue("Star Gazer", "Collect 240 stars.", "Stars", "metricTotalStars", 240) },
 		{ AchievementType.YELLOWSTARS, new AchievementValue("Gold Digger", "Collect 25 gold stars.", "YellowStars", "metricTotalYellowStars", 25) },
 		{ AchievementType.REDSTARS, new AchievementValue("Seeing Red", "Collect 25 red stars.", "RedStars", "metricTotalRedStars", 25) },
 		{ AchievementType.PURPLESTARS, new AchievementValue("Purple Reign", "Collect 25 purple stars.", "PurpleStars", "metricTotalPurpleStars", 25) },
 		{ AchievementType.GRANDSTARS, new AchievementValue("Grand Master", "Win 5 grand stars.", "GrandStars", "metricTotalGrandStars", 5) },
 		{ AchievementType.COINS, new AchievementValue("Coin Collector", "Collect 1000 coins.", "Coins", "metricTotalCoins", 1000) },
-		{ AchievementType.COINSINROUND, new AchievementValue("Pocketful", "Collect 50 coins in one round.", "CoinsInRound", "metricCoinsInRound", 50) },
 		{ AchievementType.FINISHES, new AchievementValue("Finisher", "Cross the finish line 20 times.", "Finishes", "metricTotalFinishes", 20) },
 		{ AchievementType.BULLSEYES, new AchievementValue("Sharpshooter", "Hit 10 bullseyes.", "Bullseyes", "metricTotalBullseyes", 10) },
 		{ AchievementType.ENTIRETARGET, new AchievementValue("Full House", "Light up the entire target.", "EntireTarget", "metricTotalEntireTarget", 1) },
@@ -41,12 +39,9 @@ public class Achievements {
 		{ AchievementType.FLIGHTDISTANCE, new AchievementValue("Long Haul", "Fly 100 metres in one jump.", "FlightDistance", "metricFlightDistance", 100) },
 		{ AchievementType.FLIPSINJUMP, new AchievementValue("Triple Flip", "Make 3 flips in one jump.", "FlipsInJump", "metricFlipsInJump", 3) },
 		{ AchievementType.HITLAVA, new AchievementValue("Hot Foot", "Bounce off lava 10 times.", "HitLava", "metricHitLava", 10) },
-		{ AchievementType.HITWATER, new AchievementValue("Splash Down", "Splash into water 10 times.", "HitWater", "metricHitWater", 10) },
 		{ AchievementType.HITFISH, new AchievementValue("Fish Slapper", "Hit 5 fish.", "HitFish", "metricHitFish", 5) },
 		{ AchievementType.HITCOW, new AchievementValue("Cow Tipper", "Hit 5 cows.", "HitCow", "metricHitCow", 5) },
 		{ AchievementType.HITBIRD, new AchievementValue("Bird Strike", "Hit 5 birds.", "HitBird", "metricHitBird", 5) },
-		{ AchievementType.NOSPRING, new AchievementValue("Grounded", "Finish without the spring.", "NoSpring", "metricNoSpring", 1) },
-		{ AchievementType.NOPARACHUTE, new AchievementValue("Free Fall", "Finish without the parachute.", "NoParachute", "metricNoParachute", 1) },
 		{ AchievementType.NOROCKET, new AchievementValue("Pedal Power", "Finish without the rocket.", "NoRocket", "metricNoRocket", 1) },
 		{ AchievementType.NOEQUIPMENT, new AchievementValue("Purist", "Finish without any equipment.", "NoEquipment", "metricNoEquipment", 1) },
 	};

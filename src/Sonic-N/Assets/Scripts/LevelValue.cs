@@ -24,43 +24,38 @@ public class LevelValue
     public float timerTutorial;
     public bool isTutorialWaitingOnInput;
 
-    // The tutorial
-    public LevelValue(string name, string music, string skybox, string particles, string light, string[] segments)
+    LevelValue(string name, string music, string skybox, string particles, string light, LevelObjective objective)
     {
         this.name = name;
         this.music = music;
         this.skybox = skybox;
         this.particles = particles;
         this.light = light;
+        this.objective = objective;
+    }
+
+    // The tutorial
+    public LevelValue(string name, string music, string skybox, string particles, string light, string[] segments)
+        : this(name, music, skybox, particles, light, LevelObjective.Tutorial)
+    {
         this.segments = segments;
-        this.objective = LevelObjective.Tutorial;
     }
 
     // A level generated from a theme and a seed
     public LevelValue(string name, string music, string skybox, string particles, string light, LevelTheme theme, int seed, int segmentcount)
+        : this(name, music, skybox, particles, light, LevelObjective.FlyBy)
     {
-        this.name = name;
-        this.music = music;
-        this.skybox = skybox;
-        this.particles = particles;
-        this.light = light;
         this.theme = theme;
         this.seed = seed;
         this.segmentcount = segmentcount;
-        this.objective = LevelObjective.FlyBy;
     }
 
     // A level whose stars are to be collected
     public LevelValue(string name, string music, string skybox, string particles, string light, Vector3[] starPositions, string[] segments, int starCost)
+        : this(name, music, skybox, particles, light, LevelObjective.Stars)
     {
-        this.name = name;
-        this.music = music;
-        this.skybox = skybox;
-        this.particles = particles;
-        this.light = light;
         this.starPositions = starPositions;
         this.segments = segments;
         this.starCost = starCost;
-        this.objective = LevelObjective.Stars;
     }
 }
