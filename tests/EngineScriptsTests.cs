@@ -79,16 +79,24 @@ public class EngineScriptsTests
 		return (BaseEnemyCube.EnemyProgram)typeof(BaseEnemyCube).GetField("currentProgram", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(cube);
 	}
 
+	static GameObject NewPlayer(Vector3 position)
+	{
+		GameObject goPlayer = new GameObject("Hero_1");
+		goPlayer.tag = "Player";
+		goPlayer.transform.position = position;
+		return goPlayer;
+	}
+
 	[Fact]
 	public void EnemyCubeSwitchesToItsProximityProgramNearThePlayerAndAngryCubeHopsTowardIt()
 	{
 		Engine.Reset();
-		GameObject goPlayer = new GameObject("Hero_1");
-		goPlayer.tag = "Player";
-		goPlayer.transform.position = new Vector3(0, 0, 100);
 		GameObject goCube = NewCube<AngryCube>(Vector3.zero, 20f);
 		AngryCube cube = goCube.GetComponent<AngryCube>();
+		Engine.Run(0.1f);
 
+		// The player comes into the level after the cube has started.
+		GameObject goPlayer = NewPlayer(new Vector3(0, 0, 100));
 		Engine.Run(0.1f);
 		Assert.Equal(BaseEnemyCube.EnemyProgram.idle, ProgramOf(cube));
 
@@ -108,9 +116,7 @@ public class EngineScriptsTests
 	public void ScaredCubeHopsAwayFromThePlayer()
 	{
 		Engine.Reset();
-		GameObject goPlayer = new GameObject("Hero_1");
-		goPlayer.tag = "Player";
-		goPlayer.transform.position = new Vector3(0, 0, 10);
+		NewPlayer(new Vector3(0, 0, 10));
 		GameObject goCube = NewCube<ScaredCube>(Vector3.zero, 0f);
 
 		Engine.Run(1f);
