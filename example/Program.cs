@@ -30,12 +30,10 @@ public static class Program
   where NAME                   where an active object is
   show                         game state, interface and the texts on screen
   pref KEY                     a save value
-  log on|off                   show the scripts' Debug.Log lines
   quit";
 
 	static List<Exception> errors = new List<Exception>();
-	static List<string> logs = new List<string>();
-	static bool grounded = true, logging;
+	static bool grounded = true;
 
 	public static int Main(string[] args)
 	{
@@ -58,12 +56,9 @@ public static class Program
 	public static Game Start(string saveFolder)
 	{
 		errors.Clear();
-		logs.Clear();
 		grounded = true;
-		logging = false;
 		Game g = Scene.Build(saveFolder);
 		Engine.OnException = e => errors.Add(e);
-		Debug.Sink = s => { if (logging) logs.Add(s); };
 		return g;
 	}
 
@@ -75,8 +70,6 @@ public static class Program
 		if (a.Length == 0) return "";
 		try { Run(a, o); }
 		catch (Exception e) { o.Append("error: " + Describe(e) + "\n"); }
-		foreach (string s in logs) o.Append("log: " + s + "\n");
-		logs.Clear();
 		foreach (Exception e in errors) o.Append("exception: " + Describe(e) + "\n");
 		errors.Clear();
 		return o.ToString();
@@ -139,7 +132,6 @@ public static class Program
 			}
 			case "show": Show(o); break;
 			case "pref": o.Append(arg + " = " + Pref(arg) + "\n"); break;
-			case "log": logging = arg == "on"; break;
 			default: o.Append("unknown command: " + a[0] + " (try help)\n"); break;
 		}
 	}

@@ -9,16 +9,13 @@ using System.Reflection;
 using UnityEngine;
 
 public enum GoEaseType {
-	Linear, SineIn, SineOut, SineInOut, QuadIn, QuadOut, QuadInOut, CubicIn, CubicOut, CubicInOut,
-	QuartIn, QuartOut, QuartInOut, QuintIn, QuintOut, QuintInOut, ExpoIn, ExpoOut, ExpoInOut,
-	CircIn, CircOut, CircInOut, BackIn, BackOut, BackInOut, BounceIn, BounceOut, BounceInOut,
-	ElasticIn, ElasticOut, ElasticInOut
+	Linear, SineIn, SineOut, SineInOut, CubicIn, ExpoIn, BackOut, BounceInOut
 }
 public enum GoLoopType { RestartFromBeginning, PingPong }
 public enum GoTweenState { Running, Paused, Complete }
 
 public static class GoEasing {
-	const float PI = (float)Math.PI, C1 = 1.70158f, C2 = C1 * 1.525f, C3 = C1 + 1f;
+	const float PI = (float)Math.PI, C1 = 1.70158f, C3 = C1 + 1f;
 	static float Pow(float a, float b) { return (float)Math.Pow(a, b); }
 	static float BounceOut(float t) {
 		const float n = 7.5625f, d = 2.75f;
@@ -28,8 +25,6 @@ public static class GoEasing {
 		t -= 2.625f / d; return n * t * t + 0.984375f;
 	}
 	static float PIn(float t, float p) { return Pow(t, p); }
-	static float POut(float t, float p) { return 1f - Pow(1f - t, p); }
-	static float PInOut(float t, float p) { return t < 0.5f ? Pow(2f, p - 1f) * Pow(t, p) : 1f - Pow(-2f * t + 2f, p) / 2f; }
 	public static float Ease(GoEaseType e, float t) {
 		if (t <= 0f) return 0f;
 		if (t >= 1f) return 1f;
@@ -37,26 +32,10 @@ public static class GoEasing {
 			case GoEaseType.SineIn: return 1f - (float)Math.Cos(t * PI / 2f);
 			case GoEaseType.SineOut: return (float)Math.Sin(t * PI / 2f);
 			case GoEaseType.SineInOut: return -((float)Math.Cos(PI * t) - 1f) / 2f;
-			case GoEaseType.QuadIn: return PIn(t, 2); case GoEaseType.QuadOut: return POut(t, 2); case GoEaseType.QuadInOut: return PInOut(t, 2);
-			case GoEaseType.CubicIn: return PIn(t, 3); case GoEaseType.CubicOut: return POut(t, 3); case GoEaseType.CubicInOut: return PInOut(t, 3);
-			case GoEaseType.QuartIn: return PIn(t, 4); case GoEaseType.QuartOut: return POut(t, 4); case GoEaseType.QuartInOut: return PInOut(t, 4);
-			case GoEaseType.QuintIn: return PIn(t, 5); case GoEaseType.QuintOut: return POut(t, 5); case GoEaseType.QuintInOut: return PInOut(t, 5);
+			case GoEaseType.CubicIn: return PIn(t, 3);
 			case GoEaseType.ExpoIn: return Pow(2f, 10f * t - 10f);
-			case GoEaseType.ExpoOut: return 1f - Pow(2f, -10f * t);
-			case GoEaseType.ExpoInOut: return t < 0.5f ? Pow(2f, 20f * t - 10f) / 2f : (2f - Pow(2f, -20f * t + 10f)) / 2f;
-			case GoEaseType.CircIn: return 1f - (float)Math.Sqrt(1f - t * t);
-			case GoEaseType.CircOut: return (float)Math.Sqrt(1f - (t - 1f) * (t - 1f));
-			case GoEaseType.CircInOut: return t < 0.5f ? (1f - (float)Math.Sqrt(1f - 4f * t * t)) / 2f : ((float)Math.Sqrt(1f - Pow(-2f * t + 2f, 2f)) + 1f) / 2f;
-			case GoEaseType.BackIn: return C3 * t * t * t - C1 * t * t;
 			case GoEaseType.BackOut: return 1f + C3 * Pow(t - 1f, 3f) + C1 * Pow(t - 1f, 2f);
-			case GoEaseType.BackInOut: return t < 0.5f ? (Pow(2f * t, 2f) * ((C2 + 1f) * 2f * t - C2)) / 2f : (Pow(2f * t - 2f, 2f) * ((C2 + 1f) * (2f * t - 2f) + C2) + 2f) / 2f;
-			case GoEaseType.BounceIn: return 1f - BounceOut(1f - t);
-			case GoEaseType.BounceOut: return BounceOut(t);
 			case GoEaseType.BounceInOut: return t < 0.5f ? (1f - BounceOut(1f - 2f * t)) / 2f : (1f + BounceOut(2f * t - 1f)) / 2f;
-			case GoEaseType.ElasticIn: return -Pow(2f, 10f * t - 10f) * (float)Math.Sin((t * 10f - 10.75f) * (2f * PI / 3f));
-			case GoEaseType.ElasticOut: return Pow(2f, -10f * t) * (float)Math.Sin((t * 10f - 0.75f) * (2f * PI / 3f)) + 1f;
-			case GoEaseType.ElasticInOut: { float k = (2f * PI) / 4.5f, s = (float)Math.Sin((20f * t - 11.125f) * k);
-				return t < 0.5f ? -(Pow(2f, 20f * t - 10f) * s) / 2f : (Pow(2f, -20f * t + 10f) * s) / 2f + 1f; }
 			default: return t;
 		}
 	}
@@ -259,7 +238,6 @@ public static class Go {
 	static GoKitDriver driver;
 	public static void addTween(AbstractGoTween t) { register(t); t.play(); }
 	public static void removeTween(AbstractGoTween t) { tweens.Remove(t); }
-	public static void Reset() { tweens.Clear(); driver = null; }
 	internal static void register(AbstractGoTween t) {
 		if (driver == null) {	// none yet, or destroyed with its scene: start empty
 			tweens.Clear();

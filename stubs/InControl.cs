@@ -13,7 +13,6 @@ namespace InControl {
 		readonly bool isButton;
 		float pending, value, last;
 		public InputControl(string name, bool isButton) { Name = name; this.isButton = isButton; }
-		public float Value { get { return value; } }
 		public float LastValue { get { return last; } }
 		public bool IsPressed { get { return Pressed(value); } }
 		public bool WasPressed { get { return Pressed(value) && !Pressed(last); } }
@@ -25,7 +24,6 @@ namespace InControl {
 		internal void Clear() { pending = value = last = 0f; }
 		static bool Pressed(float v) { return Math.Abs(v) > 0.5f; }
 		public static implicit operator float(InputControl c) { return c.value; }
-		public static implicit operator bool(InputControl c) { return c != null && c.IsPressed; }
 	}
 
 	public class InputDevice {

@@ -35,7 +35,6 @@ namespace UnityEngine
 
 		public T GetStatic<T>(string fieldName) { return Answer<T>(statics, className + "." + fieldName); }
 		public T Call<T>(string methodName, params object[] args) { return Answer<T>(calls, className + "." + methodName); }
-		public void Call(string methodName, params object[] args) { }
 		public void Dispose() { }
 	}
 

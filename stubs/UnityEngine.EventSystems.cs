@@ -18,8 +18,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> calls = new List<UnityAction>();
 		public void AddListener(UnityAction call) { calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
 		internal override UnityEventBase Copy()
 		{
@@ -33,8 +31,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
 		internal override UnityEventBase Copy()
 		{
@@ -81,31 +77,24 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		readonly EventSystem system;
-		public bool used;
 		public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
 		public GameObject selectedObject
 		{
 			get { return system == null ? null : system.currentSelectedGameObject; }
 			set { if (system != null) system.SetSelectedGameObject(value, this); }
 		}
-		public void Use() { used = true; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
-		public InputButton button;
-		public Vector2 position;
-		public GameObject pointerPress;
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 
-	public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3, None = 4 }
+	public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3 }
 
 	public class AxisEventData : BaseEventData
 	{
 		public MoveDirection moveDir;
-		public Vector2 moveVector;
 		public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
 	}
 
@@ -114,7 +103,6 @@ namespace UnityEngine.EventSystems
 	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
 	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
 	public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
 	public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
 	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
@@ -128,7 +116,6 @@ namespace UnityEngine.EventSystems
 		public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return (h, d) => h.OnPointerDown(d as PointerEventData); } }
 		public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return (h, d) => h.OnPointerUp(d as PointerEventData); } }
 		public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get { return (h, d) => h.OnPointerEnter(d as PointerEventData); } }
-		public static EventFunction<IPointerExitHandler> pointerExitHandler { get { return (h, d) => h.OnPointerExit(d as PointerEventData); } }
 		public static EventFunction<ISubmitHandler> submitHandler { get { return (h, d) => h.OnSubmit(d); } }
 		public static EventFunction<IMoveHandler> moveHandler { get { return (h, d) => h.OnMove(d as AxisEventData); } }
 		public static EventFunction<ISelectHandler> selectHandler { get { return (h, d) => h.OnSelect(d); } }

@@ -7,7 +7,7 @@ using System;
 namespace UnityEngine
 {
 	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-	public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
+	public enum CollisionDetectionMode { Discrete = 0, Continuous = 1 }
 
 	[Flags]
 	public enum RigidbodyConstraints
@@ -15,7 +15,7 @@ namespace UnityEngine
 		None = 0,
 		FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
-		FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+		FreezeRotation = 112, FreezeAll = 126
 	}
 
 	public class Rigidbody : Component
@@ -42,7 +42,6 @@ namespace UnityEngine
 		public Vector3 worldCenterOfMass { get { return transform.TransformPoint(centerOfMass); } }
 
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z), ForceMode.Force); }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
 			if (isKinematic) return;
@@ -55,8 +54,6 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: velocity += f; break;
 			}
 		}
-		public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f), ForceMode.Force); }
-		public void AddRelativeForce(Vector3 f, ForceMode mode) { AddForce(transform.TransformDirection(f), mode); }
 		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
 		public void AddTorque(Vector3 t, ForceMode mode)
 		{
@@ -70,19 +67,12 @@ namespace UnityEngine
 				case ForceMode.VelocityChange: angularVelocity += t; break;
 			}
 		}
-		public void AddRelativeTorque(Vector3 t) { AddTorque(transform.TransformDirection(t), ForceMode.Force); }
-		public void AddRelativeTorque(Vector3 t, ForceMode mode) { AddTorque(transform.TransformDirection(t), mode); }
 		public void AddForceAtPosition(Vector3 f, Vector3 position) { AddForceAtPosition(f, position, ForceMode.Force); }
 		public void AddForceAtPosition(Vector3 f, Vector3 position, ForceMode mode)
 		{
 			AddForce(f, mode);
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, f), mode);
 		}
-		public void Sleep() { sleeping = true; velocity = Vector3.zero; angularVelocity = Vector3.zero; }
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 
 		internal void Step(float dt)
 		{
@@ -110,26 +100,13 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
-		public Rigidbody attachedRigidbody { get { return rigidbody; } }
 	}
-	public class BoxCollider : Collider
-	{
-		public Vector3 center;
-		public Vector3 size = Vector3.one;
-	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-	}
-	public class CapsuleCollider : Collider { }
-	public class MeshCollider : Collider { }
+	public class BoxCollider : Collider { }
+	public class SphereCollider : Collider { }
 	public class WheelCollider : Collider
 	{
 		public bool isGrounded = true;
-		public float motorTorque, brakeTorque, steerAngle, rpm;
-		public float radius = 0.5f;
-		public float suspensionDistance = 0.3f;
+		public float steerAngle, rpm;
 	}
 
 	public class Joint : Component
@@ -139,9 +116,6 @@ namespace UnityEngine
 		public float breakTorque = Mathf.Infinity;
 	}
 	public class FixedJoint : Joint { }
-	public class HingeJoint : Joint { }
-	public class CharacterJoint : Joint { }
-	public class ConfigurableJoint : Joint { }
 
 	public struct ContactPoint
 	{
@@ -165,8 +139,6 @@ namespace UnityEngine
 		}
 		public GameObject gameObject { get { return other; } }
 		public Transform transform { get { return other.transform; } }
-		public Collider collider { get { return other.GetComponent<Collider>(); } }
-		public Rigidbody rigidbody { get { return other.GetComponent<Rigidbody>(); } }
 	}
 
 	public struct RaycastHit
@@ -174,17 +146,13 @@ namespace UnityEngine
 		public Vector3 point, normal;
 		public float distance;
 		public Collider collider;
-		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static bool Raycast(Vector3 origin, Vector3 direction) { return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance) { return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
 		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return new RaycastHit[0]; }
 	}
 }

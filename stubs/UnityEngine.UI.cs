@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 	{
 		Color graphicColor = Color.white;
 		public Color color { get { return graphicColor; } set { graphicColor = value; } }
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 	}
 
 	public class MaskableGraphic : Graphic { }
@@ -20,13 +19,6 @@ namespace UnityEngine.UI
 	public class Image : MaskableGraphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
-		public bool preserveAspect;
-	}
-
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture;
 	}
 
 	public class Text : MaskableGraphic
@@ -37,12 +29,12 @@ namespace UnityEngine.UI
 
 	public struct SpriteState
 	{
-		public Sprite highlightedSprite, pressedSprite, disabledSprite;
+		public Sprite highlightedSprite, pressedSprite;
 	}
 
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3 }
 		public Mode mode;
 		public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
 		public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
@@ -60,7 +52,6 @@ namespace UnityEngine.UI
 			get { return (targetGraphic as Image) ?? GetComponent<Image>(); }
 			set { targetGraphic = value; }
 		}
-		public bool IsInteractable() { return interactable; }
 
 		// Navigation follows the explicit targets (selectOnUp/Down/Left/Right) in every mode but None;
 		// Horizontal allows only left/right and Vertical only up/down.
@@ -111,13 +102,6 @@ namespace UnityEngine.UI
 		{
 			foreach (Toggle t in toggles) if (t != null && t.isOn) return true;
 			return false;
-		}
-		public void SetAllTogglesOff()
-		{
-			bool old = allowSwitchOff;
-			allowSwitchOff = true;
-			foreach (Toggle t in toggles.ToArray()) t.isOn = false;
-			allowSwitchOff = old;
 		}
 		internal void NotifyToggleOn(Toggle on)
 		{
@@ -195,11 +179,6 @@ namespace UnityEngine.UI
 				sliderValue = v;
 				onValueChanged.Invoke(v);
 			}
-		}
-		public float normalizedValue
-		{
-			get { return max == min ? 0f : (sliderValue - min) / (max - min); }
-			set { this.value = min + (max - min) * value; }
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		internal static float timeInternal, fixedTimeInternal, scaledDelta, unscaledDelta, realtime;
+		internal static float timeInternal, fixedTimeInternal, scaledDelta, unscaledDelta;
 		internal static bool inFixed;
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
@@ -17,22 +17,18 @@ namespace UnityEngine
 
 		public static float deltaTime { get { return inFixed ? fixedDeltaTime : scaledDelta; } }
 		public static float time { get { return inFixed ? fixedTimeInternal : timeInternal; } }
-		public static float fixedTime { get { return fixedTimeInternal; } }
 		public static float unscaledDeltaTime { get { return unscaledDelta; } }
-		public static float unscaledTime { get { return realtime; } }
-		public static float realtimeSinceStartup { get { return realtime; } }
 
 		internal static void BeginFrame(float dt)
 		{
 			frameCount++;
 			unscaledDelta = dt;
-			realtime += dt;
 			scaledDelta = dt * timeScale;
 			timeInternal += scaledDelta;
 		}
 		internal static void Reset()
 		{
-			timeInternal = fixedTimeInternal = scaledDelta = unscaledDelta = realtime = 0f;
+			timeInternal = fixedTimeInternal = scaledDelta = unscaledDelta = 0f;
 			inFixed = false;
 			timeScale = 1f;
 			fixedDeltaTime = 0.02f;
@@ -62,7 +58,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { if (down) hostKeys.Add(key); else hostKeys.Remove(key); }
 		public static void SetKey(string name, bool down) { SetKey(KeyFromName(name), down); }
 		public static void SetButton(string name, bool down) { if (down) hostButtons.Add(name); else hostButtons.Remove(name); }
-		public static void SetMouseButton(int button, bool down) { SetKey(KeyCode.Mouse0 + button, down); }
 		public static void SetAxis(string name, float value) { axes[name] = value; }
 
 		internal static void BeginFrame()
@@ -106,19 +101,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return keys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return keys.Contains(key) && !prevKeys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return !keys.Contains(key) && prevKeys.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
 		public static bool GetButton(string name) { return buttons.Contains(name); }
-		public static bool GetButtonDown(string name) { return buttons.Contains(name) && !prevButtons.Contains(name); }
-		public static bool GetButtonUp(string name) { return !buttons.Contains(name) && prevButtons.Contains(name); }
-		public static bool GetMouseButton(int b) { return GetKey(KeyCode.Mouse0 + b); }
-		public static bool GetMouseButtonDown(int b) { return GetKeyDown(KeyCode.Mouse0 + b); }
 		public static bool GetMouseButtonUp(int b) { return GetKeyUp(KeyCode.Mouse0 + b); }
 		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0f; }
-		public static float GetAxisRaw(string name) { return GetAxis(name); }
 		public static string[] GetJoystickNames() { return joystickNames; }
-		public static bool anyKey { get { return keys.Count > 0 || buttons.Count > 0; } }
 		public static bool anyKeyDown
 		{
 			get
@@ -130,17 +118,10 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-
 	public static class Application
 	{
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "UnityStandIn");
-		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static int targetFrameRate = -1;
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-		public static bool isEditor { get { return false; } }
-		public static bool quitRequested;
-		public static void Quit() { quitRequested = true; }
 	}
 
 	public static class Screen
@@ -152,18 +133,14 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static int level = 2;
-		public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static void SetQualityLevel(int index) { SetQualityLevel(index, true); }
 		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { level = index; }
-		public static int GetQualityLevel() { return level; }
 	}
 
 	public static class Debug
 	{
-		public static Action<string> Sink;
-		public static void Log(object message) { if (Sink != null) Sink(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
+		// The console is the host's: script logging goes nowhere.
+		public static void Log(object message) { }
 	}
 
 	public static class Resources
@@ -201,26 +178,16 @@ namespace UnityEngine
 	{
 		static Dictionary<string, object> values = new Dictionary<string, object>();
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
-		public static void DeleteKey(string key) { values.Remove(key); }
 		public static void DeleteAll() { values.Clear(); }
-		public static void Save() { }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int d) { object v; return values.TryGetValue(key, out v) && v is int i ? i : d; }
 		public static void SetInt(string key, int v) { values[key] = v; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float d) { object v; return values.TryGetValue(key, out v) && v is float f ? f : d; }
-		public static void SetFloat(string key, float v) { values[key] = v; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string d) { object v; return values.TryGetValue(key, out v) && v is string s ? s : d; }
-		public static void SetString(string key, string v) { values[key] = v; }
 	}
 
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static int seed { set { rng = new System.Random(value); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static float value { get { return (float)rng.NextDouble(); } }
 	}
 }
