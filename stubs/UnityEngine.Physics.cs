@@ -44,27 +44,24 @@ namespace UnityEngine
 		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
 		public void AddForce(Vector3 f, ForceMode mode)
 		{
-			if (isKinematic) return;
-			sleeping = false;
-			switch (mode)
-			{
-				case ForceMode.Force: accel += f / mass; break;
-				case ForceMode.Acceleration: accel += f; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				case ForceMode.VelocityChange: velocity += f; break;
-			}
+			Apply(f, mode, ref accel, ref velocity);
 		}
 		public void AddTorque(Vector3 t) { AddTorque(t, ForceMode.Force); }
 		public void AddTorque(Vector3 t, ForceMode mode)
+		{
+			Apply(t, mode, ref angularAccel, ref angularVelocity);
+		}
+		// A force changes the acceleration until the next step; an impulse changes the velocity at once.
+		void Apply(Vector3 f, ForceMode mode, ref Vector3 acceleration, ref Vector3 speed)
 		{
 			if (isKinematic) return;
 			sleeping = false;
 			switch (mode)
 			{
-				case ForceMode.Force: angularAccel += t / mass; break;
-				case ForceMode.Acceleration: angularAccel += t; break;
-				case ForceMode.Impulse: angularVelocity += t / mass; break;
-				case ForceMode.VelocityChange: angularVelocity += t; break;
+				case ForceMode.Force: acceleration += f / mass; break;
+				case ForceMode.Acceleration: acceleration += f; break;
+				case ForceMode.Impulse: speed += f / mass; break;
+				case ForceMode.VelocityChange: speed += f; break;
 			}
 		}
 		public void AddForceAtPosition(Vector3 f, Vector3 position) { AddForceAtPosition(f, position, ForceMode.Force); }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 using UnityEngine;
 using PlayerPrefs = LanvoTia.PlayerPrefs;
@@ -8,9 +6,7 @@ using PlayerPrefs = LanvoTia.PlayerPrefs;
 public class AchievementsTests {
 
 	public AchievementsTests() {
-		string dir = Path.Combine(Path.GetTempPath(), "achievements-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		Application.persistentDataPath = dir;
+		Application.persistentDataPath = Jobs.NewSaveFolder();
 	}
 
 	[Fact]

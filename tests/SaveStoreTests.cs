@@ -8,8 +8,7 @@ using PlayerPrefs = LanvoTia.PlayerPrefs;
 public class SaveStoreTests {
 
 	static string FreshFolder() {
-		string dir = Path.Combine(Path.GetTempPath(), "savestore-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
+		string dir = Jobs.NewSaveFolder();
 		Application.persistentDataPath = dir;
 		return dir;
 	}
