@@ -34,6 +34,7 @@ public static class Program
 
 	static List<Exception> errors = new List<Exception>();
 	static bool grounded = true;
+	static readonly string[] padButtons = { "Action1", "Action2", "Action3", "Action4", "LeftBumper", "RightBumper" };	// as PadController reads them
 
 	public static int Main(string[] args)
 	{
@@ -102,7 +103,12 @@ public static class Program
 			}
 			case "key": Input.SetKey(arg, a[2] == "down"); break;
 			case "axis": Input.SetAxis(arg, F(a[2])); break;
-			case "pad": InControl.InputManager.ActiveDevice.GetControl(arg).SetValue(F(a[2])); break;
+			case "pad": {
+				InControl.InputManager.ActiveDevice.GetControl(arg).SetValue(F(a[2]));
+				int button = Array.IndexOf(padButtons, arg);	// a pad's button reaches Unity's Input as a joystick button too
+				if (button >= 0) Input.SetButton("joystick 1 button " + button, F(a[2]) > 0.5f);
+				break;
+			}
 			case "trigger":
 			case "collide": {
 				GameObject x = Named(arg, o), y = Named(a[2], o);
@@ -146,18 +152,36 @@ public static class Program
 		}
 	}
 
-	// The physics engine's part that the stand-in leaves out: the wheels' contact, and flat ground at y = 0
-	// holding up the vehicle while its wheels touch it.
+	// The physics engine's part that the stand-in leaves out, on flat ground at y = 0: every body rests on it
+	// and rolling friction slows it there; while the wheels touch it (the host says so), the ground holds the
+	// vehicle level in pitch and roll and turns it and its velocity by the front wheels' steer angle.
+	const float rollingFriction = 5f;	// m/s per second lost along the ground
+	const float wheelbase = 1.4f;	// Scene.cs puts the front wheels 1.4 ahead of the rear ones
+
 	static void Ground()
 	{
 		GameObject v = Scene.game == null ? null : Scene.game.goVehicle;
-		if (v == null) return;
-		foreach (WheelCollider w in v.GetComponentsInChildren<WheelCollider>(true)) w.isGrounded = grounded;
-		Rigidbody rb = v.GetComponent<Rigidbody>();
-		if (!grounded || rb == null || rb.isKinematic || v.transform.position.y >= 0f) return;
-		Vector3 p = v.transform.position;
-		v.transform.position = new Vector3(p.x, 0f, p.z);
-		if (rb.velocity.y < 0f) rb.velocity = new Vector3(rb.velocity.x, 0f, rb.velocity.z);
+		float steer = 0f;
+		if (v != null)
+			foreach (WheelCollider w in v.GetComponentsInChildren<WheelCollider>(true)) {
+				w.isGrounded = grounded;
+				if (Mathf.Abs(w.steerAngle) > Mathf.Abs(steer)) steer = w.steerAngle;
+			}
+		foreach (GameObject g in Engine.Objects()) {
+			Rigidbody rb = g.activeInHierarchy ? g.GetComponent<Rigidbody>() : null;
+			if (rb == null || rb.isKinematic || g.transform.position.y > 0f) continue;
+			Vector3 p = g.transform.position, s = rb.velocity;
+			g.transform.position = new Vector3(p.x, 0f, p.z);
+			float along = new Vector2(s.x, s.z).magnitude, slower = along <= 0f ? 0f : Math.Max(0f, along - rollingFriction * Time.deltaTime) / along;
+			rb.velocity = new Vector3(s.x * slower, Math.Max(s.y, 0f), s.z * slower);
+			if (g != v || !grounded) continue;
+			Vector3 heading = new Vector3(v.transform.forward.x, 0f, v.transform.forward.z).normalized;
+			float turn = Vector3.Dot(rb.velocity, heading) * Time.deltaTime / wheelbase * (float)Math.Tan(steer * Mathf.Deg2Rad) * Mathf.Rad2Deg;
+			Quaternion yaw = Quaternion.AngleAxis(turn, Vector3.up);
+			v.transform.rotation = yaw * Quaternion.LookRotation(heading);
+			rb.velocity = yaw * rb.velocity;
+			rb.angularVelocity = new Vector3(0f, rb.angularVelocity.y, 0f);
+		}
 	}
 
 	static void Pointer(string path, StringBuilder o, bool down, bool up, bool click)

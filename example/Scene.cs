@@ -157,7 +157,9 @@ public static class Scene
 		}
 		GameObject p = Engine.NewPrefab(name);
 		if (path.StartsWith("Prefabs/Player/Transport_")) {
-			p.AddComponent<Rigidbody>();
+			// The game's forces are sized for this weight: one rocket use (3.5e5-4.5e5 over one 0.0268 s
+			// fixed step, Equipment.cs) adds about the wheels' top speed (60-80).
+			p.AddComponent<Rigidbody>().mass = 150f;
 			p.AddComponent<BoxCollider>();
 			p.AddComponent<AudioSource>();
 			p.AddComponent<Transport>();
@@ -234,11 +236,10 @@ public static class Scene
 			Child(p, "GroundDisc", new Vector3(0, 0, 190), typeof(BoxCollider), typeof(GroundDisc));
 			foreach (Type cube in new[] { typeof(AngryCube), typeof(ScaredCube) }) {
 				GameObject g = Child(p, cube.Name, new Vector3(cube == typeof(AngryCube) ? 4 : -4, 0, 200), typeof(Rigidbody), typeof(BoxCollider), cube);
-				g.GetComponent<Rigidbody>().useGravity = false;
 				BaseEnemyCube c = (BaseEnemyCube)g.GetComponent(cube);
 				c.MovementForce = 3f;
 				c.proximityDistanceToActivate = 15f;
-				c.proximityProgram = BaseEnemyCube.EnemyProgram.attack;
+				c.proximityProgram = cube == typeof(AngryCube) ? BaseEnemyCube.EnemyProgram.attack : BaseEnemyCube.EnemyProgram.idle;	// the programs each script has
 			}
 		}
 	}

@@ -65,7 +65,7 @@ public class PlayingJobsTests
 		Assert.True(Scene.game.goStars.Take(3).All(s => s.activeSelf) && !Scene.game.goStars.Skip(3).Any(s => s.activeSelf));
 		Assert.Equal(0f, Vehicle.velocity.magnitude);
 		Jobs.Do("key space down", "frames 2", "key space up");
-		Assert.True(Vehicle.velocity.z > 10f);
+		Assert.True(Vehicle.velocity.z > 1f);
 	}
 
 	[Fact]
@@ -89,6 +89,22 @@ public class PlayingJobsTests
 		Assert.True(Forward("slider GUI/Playing/TheRowan/SliderLeft -1", "slider GUI/Playing/TheRowan/SliderRight -1", "wait 1",
 			"release GUI/Playing/TheRowan/SliderLeft", "release GUI/Playing/TheRowan/SliderRight") > 5f);
 		Assert.True(Forward("wait 1") < 5f);
+	}
+
+	// The ground turns the vehicle by the front wheels' steer angle, and rolling friction stops it.
+	[Fact]
+	public void LeftAndRightSteerToOppositeSidesAndTheVehicleStopsWithoutThrottle()
+	{
+		Play();
+		float[] sideways = new[] { "LeftArrow", "RightArrow" }.Select(key => {
+			Stop();
+			float x = Scene.game.goVehicle.transform.position.x;
+			Jobs.Do("key w down", "key " + key + " down", "wait 2", "key " + key + " up", "key w up");
+			return Scene.game.goVehicle.transform.position.x - x;
+		}).ToArray();
+		Assert.True(sideways[0] < -1f && sideways[1] > 1f);
+		Jobs.Do("wait 15");
+		Assert.Equal(0f, Vehicle.velocity.magnitude);
 	}
 
 	[Fact]
@@ -255,13 +271,14 @@ public class PlayingJobsTests
 		Assert.Equal(Game.GameState.LevelSelect, game.stateGameCurrent);
 	}
 
+	// Spring_3 turns the vehicle over; it comes down with its wheels off the ground.
 	[Fact]
-	public void StoppedUpsideDownIsACrashAndTheCrownFalls()
+	public void Spring3JumpDownUpsideDownIsACrashOnceStoppedAndTheCrownFalls()
 	{
-		Game game = Play("SelectedHat", "Crown");
-		Stop();
-		game.goVehicle.transform.rotation = Quaternion.Euler(180, 0, 0);
-		Jobs.Do("wait 3");
+		Game game = Play("SelectedSpring", "Spring_3", "SelectedHat", "Crown");
+		Jobs.Do("press GUI/Playing/Canvas/ButtonSpring", "grounded off", "wait 3");
+		Assert.Equal(Game.GameState.Playing, game.stateGameCurrent);
+		Jobs.Do("wait 5");
 		Assert.Equal(Game.GameState.Crashed, game.stateGameCurrent);
 		GameObject crown = GameObject.Find("Crown(Clone)");
 		Assert.NotNull(crown.GetComponent<Rigidbody>());
