@@ -160,6 +160,7 @@ public static class Scene
 			// The game's forces are sized for this weight: one rocket use (3.5e5-4.5e5 over one 0.0268 s
 			// fixed step, Equipment.cs) adds about the wheels' top speed (60-80).
 			p.AddComponent<Rigidbody>().mass = 150f;
+			p.tag = "Transport";	// CameraManager's visibility check sees the vehicle by it
 			p.AddComponent<BoxCollider>();
 			p.AddComponent<AudioSource>();
 			p.AddComponent<Transport>();
@@ -205,6 +206,11 @@ public static class Scene
 	static void Segment(GameObject p, string path)
 	{
 		bool level = path.StartsWith("Prefabs/Levels/");
+		// Flat ground on the root (Level.cs casts rays down onto it) from the start to the Endpoint, as wide as
+		// GridPopulateSegment's grid (140) about the middle, where the rocks and trees fall too.
+		BoxCollider ground = p.AddComponent<BoxCollider>();
+		ground.center = new Vector3(0, -0.5f, 150);
+		ground.size = new Vector3(140, 1, 300);
 		Child(p, "GameObjectPlayerStartPosition", new Vector3(0, 0, 10));
 		Child(p, "Endpoint", new Vector3(0, 0, 300));
 		for (int i = 1; i <= 3; i++) {

@@ -1,8 +1,9 @@
 // Plain stand-in for the Unity engine (not Unity's code), written from this project's calls:
 // plain physics. A Rigidbody turns forces into velocity and position each fixed step and nothing more;
 // there is no collision detection (contacts come from the host through Engine.Trigger/Collide),
-// Physics.Raycast finds nothing, WheelCollider.isGrounded is what the host sets.
+// WheelCollider.isGrounded is what the host sets. Physics.Raycast tests the box and sphere colliders.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -97,9 +98,63 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool isTrigger;
+		// Where a ray (unit direction) first enters this collider; a ray that starts inside doesn't hit it.
+		internal virtual bool Hit(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = new RaycastHit(); return false; }
 	}
-	public class BoxCollider : Collider { }
-	public class SphereCollider : Collider { }
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+		internal override bool Hit(Vector3 origin, Vector3 direction, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			// In the box's own space the ray keeps its parameter: t is the distance along the world ray.
+			Vector3 o = transform.InverseTransformPoint(origin) - center, d = transform.InverseTransformPoint(origin + direction) - transform.InverseTransformPoint(origin);
+			float[] from = { o.x, o.y, o.z }, step = { d.x, d.y, d.z }, half = { Math.Abs(size.x) / 2f, Math.Abs(size.y) / 2f, Math.Abs(size.z) / 2f };
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			int face = -1;
+			for (int i = 0; i < 3; i++)
+			{
+				if (step[i] == 0f)
+				{
+					if (Math.Abs(from[i]) > half[i]) return false;
+					continue;
+				}
+				float t1 = (-half[i] - from[i]) / step[i], t2 = (half[i] - from[i]) / step[i];
+				if (Math.Min(t1, t2) > near) { near = Math.Min(t1, t2); face = i; }
+				far = Math.Min(far, Math.Max(t1, t2));
+			}
+			if (face < 0 || near > far || near < 0f) return false;
+			float[] n = new float[3];
+			n[face] = step[face] > 0f ? -1f : 1f;
+			hit.distance = near;
+			hit.point = origin + direction * near;
+			hit.normal = transform.TransformDirection(new Vector3(n[0], n[1], n[2]));
+			hit.collider = this;
+			return true;
+		}
+	}
+	public class SphereCollider : Collider
+	{
+		public Vector3 center;
+		public float radius = 0.5f;
+		internal override bool Hit(Vector3 origin, Vector3 direction, out RaycastHit hit)
+		{
+			hit = new RaycastHit();
+			Vector3 c = transform.TransformPoint(center), scale = transform.lossyScale;
+			float r = radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
+			Vector3 oc = origin - c;
+			float b = Vector3.Dot(oc, direction), inside = oc.sqrMagnitude - r * r, disc = b * b - inside;
+			if (inside < 0f || disc < 0f) return false;
+			float t = -b - (float)Math.Sqrt(disc);
+			if (t < 0f) return false;
+			hit.distance = t;
+			hit.point = origin + direction * t;
+			hit.normal = (hit.point - c).normalized;
+			hit.collider = this;
+			return true;
+		}
+	}
 	public class WheelCollider : Collider
 	{
 		public bool isGrounded = true;
@@ -148,8 +203,30 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { hit = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { hit = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance) { return new RaycastHit[0]; }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity); }
+		// The nearest hit within the distance.
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance)
+		{
+			hit = new RaycastHit();
+			bool found = false;
+			foreach (RaycastHit h in RaycastAll(origin, direction, distance))
+				if (!found || h.distance < hit.distance) { hit = h; found = true; }
+			return found;
+		}
+		// Every enabled collider of an active object that the ray enters within the distance.
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			Vector3 d = direction.normalized;
+			if (d.sqrMagnitude == 0f) return hits.ToArray();
+			foreach (GameObject g in Engine.Objects())
+				if (g.activeInHierarchy)
+					foreach (Collider c in g.GetComponents<Collider>())
+					{
+						RaycastHit h;
+						if (c.enabled && c.Hit(origin, d, out h) && h.distance <= distance) hits.Add(h);
+					}
+			return hits.ToArray();
+		}
 	}
 }

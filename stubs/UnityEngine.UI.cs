@@ -133,7 +133,7 @@ namespace UnityEngine.UI
 		}
 
 		// Setting a different value fires onValueChanged; in a group, turning one on turns the others off,
-		// and the last one on stays on unless the group allows switching off.
+		// and the last one on stays on (and reports its value) unless the group allows switching off.
 		public bool isOn
 		{
 			get { return on; }
@@ -144,7 +144,7 @@ namespace UnityEngine.UI
 				if (toggleGroup != null)
 				{
 					if (on) toggleGroup.NotifyToggleOn(this);
-					else if (!toggleGroup.allowSwitchOff && !toggleGroup.AnyTogglesOn()) { on = true; return; }
+					else if (!toggleGroup.allowSwitchOff && !toggleGroup.AnyTogglesOn()) on = true;
 				}
 				onValueChanged.Invoke(on);
 			}

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -91,6 +92,24 @@ public class MenuJobsTests
 		Assert.Equal((int)Game.InputInterface.FixedJoystickSlider, PlayerPrefs.GetInt("SelectedPlayInterface"));
 		Jobs.Do("click GUI/Equipment/Canvas/Settings/ButtonSound");
 		Assert.Equal(1f, AudioListener.volume);
+	}
+
+	// Equipment opens on its last main tab, refreshed: a wheel just bought can be chosen at once.
+	[Fact]
+	public void EquipmentOpensOnItsLastTabWithAPurchaseChoosable()
+	{
+		Jobs.Start();
+		PlayerPrefs.SetInt("Coins", 3000);
+		Jobs.Do("click ButtonEquipment", "wait 3", "toggle GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleWheels on",
+			"click GUI/Equipment/Canvas/ButtonBack", "wait 3", "click ButtonCoins", "wait 3");
+		string wheel = null;
+		for (int card = 1; wheel == null; card++) {
+			Jobs.Do("click CoinCard" + card.ToString("00"), "wait 4");
+			wheel = new[] { "Wheel_2", "Wheel_3", "Wheel_4" }.FirstOrDefault(key => PlayerPrefs.GetInt(key) == 1);
+		}
+		Jobs.Do("click GUI/Coins/Canvas/ButtonBack", "wait 3", "click ButtonEquipment", "wait 3");
+		Assert.Equal("", Jobs.Do("toggle GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + wheel + " on"));
+		Assert.Equal(wheel, PlayerPrefs.GetString("SelectedWheels"));
 	}
 
 	[Fact]

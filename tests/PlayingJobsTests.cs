@@ -327,6 +327,19 @@ public class PlayingJobsTests
 
 	// ---- Job 8: the generated level.
 
+	// Level.cs places the scenery where a ray cast down meets its segment's ground.
+	[Fact]
+	public void GeneratedLevelsSceneryLiesOnItsSegments()
+	{
+		Game game = Jobs.Start();
+		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonGenerateLevel", "wait 8");
+		var scenery = game.segmentInstances.SelectMany(segment => segment.transform.Cast<Transform>()
+			.Where(t => t.name.EndsWith("(Clone)")).Select(t => new { t.position, local = segment.transform.InverseTransformPoint(t.position) })).ToList();
+		Assert.True(scenery.Count > 100);
+		Assert.DoesNotContain(scenery, s => s.position.sqrMagnitude == 0f);
+		Assert.All(scenery, s => Assert.True(Mathf.Abs(s.local.x) <= 70f && s.local.z >= 0f && s.local.z <= 300f && s.local.y < 2f, s.local.ToString()));
+	}
+
 	[Fact]
 	public void GeneratedLevelLoadsPlaysAndFinishes()
 	{
