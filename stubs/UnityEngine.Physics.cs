@@ -109,7 +109,7 @@ namespace UnityEngine
 		{
 			hit = new RaycastHit();
 			// In the box's own space the ray keeps its parameter: t is the distance along the world ray.
-			Vector3 o = transform.InverseTransformPoint(origin) - center, d = transform.InverseTransformPoint(origin + direction) - transform.InverseTransformPoint(origin);
+			Vector3 start = transform.InverseTransformPoint(origin), o = start - center, d = transform.InverseTransformPoint(origin + direction) - start;
 			float[] from = { o.x, o.y, o.z }, step = { d.x, d.y, d.z }, half = { Math.Abs(size.x) / 2f, Math.Abs(size.y) / 2f, Math.Abs(size.z) / 2f };
 			float near = float.NegativeInfinity, far = float.PositiveInfinity;
 			int face = -1;
