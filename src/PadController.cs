@@ -55,7 +55,7 @@ public class PadController : MonoBehaviour
         }
 
         mPadName = Input.GetJoystickNames();
-        mActivePadCount = mPadName.Length;
+        mActivePadCount = Math.Min(mPadName.Length, mMAXCONTROLLERS);
 
         for(int id = 0; id < mActivePadCount; id++){
             if(mPadName[id].Contains(mPADS[0]))

@@ -146,6 +146,13 @@ public class EngineScriptsTests
 		Engine.Frame(1f / 60f);
 		Assert.False(pads.isPressed(0, ControllerButtons.BUTA));
 		Assert.True(pads.isDown(ControllerButtons.BUTA));
+
+		// The engine may list more joysticks than the four pads read, disconnected ones among them.
+		Input.joystickNames = new string[] { "", "", "XBOX 360 For Windows", "", "XBOX 360 For Windows" };
+		Input.SetButton("joystick 3 button 0", true);
+		Engine.Frame(1f / 60f);
+		Assert.Equal(4, pads.PadCount());
+		Assert.True(pads.isDown(2, ControllerButtons.BUTA));
 		Input.joystickNames = new string[0];
 	}
 

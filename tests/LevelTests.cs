@@ -20,6 +20,16 @@ public class LevelTests
 		Assert.NotEqual(segments, GenerateRandomLevel(7));
 		Assert.Equal("Grass/Segment_Start_NoRamp", segments[0]);
 		Assert.Equal("Grass/Segment_Finish", segments[segments.Length - 1]);
+
+		// Each pair of segments that needs a transition has it between them, and no segment stands twice for one draw.
+		System.Reflection.MethodInfo transitionOf = typeof(Level).GetMethod("DetermineSegmentTransition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+		Level level = new Level();
+		for (int i = 1; i + 1 < segments.Length; i++) {
+			if (segments[i].Contains("Transition"))
+				Assert.Equal(segments[i], transitionOf.Invoke(level, new object[] { segments[i - 1], segments[i + 1] }));
+			else if (!segments[i + 1].Contains("Transition"))
+				Assert.Null(transitionOf.Invoke(level, new object[] { segments[i], segments[i + 1] }));
+		}
 	}
 
 	[Fact]

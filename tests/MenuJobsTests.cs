@@ -177,6 +177,10 @@ public class MenuJobsTests
 		Assert.Contains("selected: GUI/Titlescreen/Canvas/ButtonPlay", Jobs.Do("show"));
 		Pad("Action1");
 		Assert.Contains("selected: GUI/LevelSelect/Canvas/ButtonLevelSlot1", Jobs.Do("wait 3", "show"));
+		Pad("LeftStickY");
+		Assert.Contains("selected: GUI/LevelSelect/Canvas/ButtonBack", Jobs.Do("show"));
+		Jobs.Do("pad LeftStickY -1", "frames 1", "pad LeftStickY 0", "frames 1");
+		Assert.Contains("selected: GUI/LevelSelect/Canvas/ButtonLevelSlot1", Jobs.Do("show"));
 		Press("RightArrow");
 		Assert.Contains("selected: GUI/LevelSelect/Canvas/ButtonLevelSlot2", Jobs.Do("show"));
 		Pad("DPadDown");

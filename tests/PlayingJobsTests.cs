@@ -91,18 +91,23 @@ public class PlayingJobsTests
 		Assert.True(Forward("wait 1") < 5f);
 	}
 
-	// The ground turns the vehicle by the front wheels' steer angle, and rolling friction stops it.
+	// The ground turns the vehicle by the front wheels' steer angle, and rolling friction stops it;
+	// the steering torque yaws it the same way as the wheels.
 	[Fact]
 	public void LeftAndRightSteerToOppositeSidesAndTheVehicleStopsWithoutThrottle()
 	{
 		Play();
-		float[] sideways = new[] { "LeftArrow", "RightArrow" }.Select(key => {
+		float[] yaw = new float[2];
+		float[] sideways = new[] { "LeftArrow", "RightArrow" }.Select((key, i) => {
 			Stop();
 			float x = Scene.game.goVehicle.transform.position.x;
-			Jobs.Do("key w down", "key " + key + " down", "wait 2", "key " + key + " up", "key w up");
+			Jobs.Do("key w down", "key " + key + " down", "wait 2");
+			yaw[i] = Vehicle.angularVelocity.y;
+			Jobs.Do("key " + key + " up", "key w up");
 			return Scene.game.goVehicle.transform.position.x - x;
 		}).ToArray();
 		Assert.True(sideways[0] < -1f && sideways[1] > 1f);
+		Assert.True(yaw[0] < 0f && yaw[1] > 0f, yaw[0] + " " + yaw[1]);
 		Jobs.Do("wait 15");
 		Assert.Equal(0f, Vehicle.velocity.magnitude);
 	}
@@ -119,6 +124,9 @@ public class PlayingJobsTests
 		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 14");
 		Assert.True(Forward("press GUI/Playing/TheMilo/ButtonForward", "wait 1") > 5f);
 		Assert.True(Forward("release GUI/Playing/TheMilo/ButtonForward", "wait 1") < 5f);
+		Stop();
+		Jobs.Do("press GUI/Playing/TheMilo/ButtonForward", "slider GUI/Playing/TheMilo/SliderLeft -1", "wait 1");
+		Assert.True(Vehicle.angularVelocity.y < -0.001f, "yaws left with the wheels: " + Vehicle.angularVelocity.y);
 	}
 
 	[Fact]
@@ -131,6 +139,13 @@ public class PlayingJobsTests
 		Assert.Equal(1, game.score.countUseSpring);
 		Jobs.Do("grounded off", "wait 0.5", "press GUI/Playing/Canvas/ButtonParachute", "wait 0.2");
 		Assert.Contains("time scale: 0.3", Jobs.Do("show"));
+		// Steering under the parachute tilts the vehicle the same way from the keys and the stick.
+		float[] tilt = new[] { "key d down", "pad LeftStickX 1" }.Select(steer => {
+			Stop();
+			Jobs.Do(steer, "wait 0.5", steer.Replace("down", "up").Replace(" 1", " 0"));
+			return Scene.game.goVehicle.transform.forward.y;
+		}).ToArray();
+		Assert.True(tilt[0] < 0f && tilt[1] < 0f, tilt[0] + " " + tilt[1]);
 		Jobs.Do("release GUI/Playing/Canvas/ButtonParachute", "wait 0.2");
 		Assert.Equal(1.34f, Time.timeScale);
 		Assert.Equal(1, game.score.countUseParachute);
@@ -325,6 +340,17 @@ public class PlayingJobsTests
 		Until(() => game.level.currentLevel.indexTutorialStep < 4);
 	}
 
+	[Fact]
+	public void TutorialBackReachesTheTitleOnceTheRocketsAreSpent()
+	{
+		Game game = Jobs.Start();
+		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 14");
+		for (int i = 0; i < 3; i++) Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2");
+		Assert.Contains("not found or not active", Program.Do("press GUI/Playing/Canvas/ButtonRocket"));
+		Jobs.Do("click GUI/Playing/Canvas/ButtonBack", "wait 3");
+		Assert.Equal(Game.GameState.TitleScreen, game.stateGameCurrent);
+	}
+
 	// ---- Job 8: the generated level.
 
 	// Level.cs places the scenery where a ray cast down meets its segment's ground.
@@ -334,10 +360,11 @@ public class PlayingJobsTests
 		Game game = Jobs.Start();
 		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonGenerateLevel", "wait 8");
 		var scenery = game.segmentInstances.SelectMany(segment => segment.transform.Cast<Transform>()
-			.Where(t => t.name.EndsWith("(Clone)")).Select(t => new { t.position, local = segment.transform.InverseTransformPoint(t.position) })).ToList();
+			.Where(t => t.name.EndsWith("(Clone)")).Select(t => new { t.position, local = segment.transform.InverseTransformPoint(t.position), cave = segment.name.Contains("Cave") })).ToList();
 		Assert.True(scenery.Count > 100);
 		Assert.DoesNotContain(scenery, s => s.position.sqrMagnitude == 0f);
 		Assert.All(scenery, s => Assert.True(Mathf.Abs(s.local.x) <= 70f && s.local.z >= 0f && s.local.z <= 300f && s.local.y < 2f, s.local.ToString()));
+		Assert.DoesNotContain(scenery, s => !s.cave && s.local.y < -1f);	// only a cave has rocks sunk below its ground
 	}
 
 	[Fact]

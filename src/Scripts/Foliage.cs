@@ -24,6 +24,8 @@ public class Foliage : MonoBehaviour {
 		
 		if((timerPlayLimiter <= 0.0f) && (game != null) && (foliageCollision != null)) {
 
+			timerPlayLimiter = constPlayLimiter;
+
 			foliageCollision.pitch = UnityEngine.Random.Range(0.8f, 1.2f);
 			foliageCollision.volume = UnityEngine.Random.Range(0.15f, 0.35f);
 			foliageCollision.Play();

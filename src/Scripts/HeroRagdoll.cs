@@ -47,7 +47,7 @@ public class HeroRagdoll : MonoBehaviour {
 				particlesOnCollision.Play();
 
 				heroAudioCollision.pitch = UnityEngine.Random.Range(0.9f, 1.1f);
-				heroAudioCollision.volume = UnityEngine.Random.Range(0.4f, 9.0f);
+				heroAudioCollision.volume = UnityEngine.Random.Range(0.4f, 0.9f);
 				
 				heroAudioCollision.Play();
 			}

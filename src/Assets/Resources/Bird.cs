@@ -25,7 +25,7 @@ public class Bird : MonoBehaviour
         transform.position = thisTargetPosition;
         if (clockwise)
         {
-            transform.rotation = UnityEngine.Quaternion.Euler(transform.rotation.x, 180, transform.rotation.z);
+            transform.rotation = UnityEngine.Quaternion.Euler(transform.eulerAngles.x, 180, transform.eulerAngles.z);
         }
         skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
     }

@@ -490,7 +490,7 @@ public partial class Game : MonoBehaviour
 				goTweenFlow.playForward();
 			}
 
-			if (buttonName == "Back")
+			if (buttonName == "Back" && !dictInterface["Developer"].activeSelf)
 			{
 				Camera.main.audio.PlayOneShot(audioButtonBack);
 				flowCurrent.timeScale = 2f;

@@ -88,7 +88,7 @@ public partial class Game : MonoBehaviour
 
                 goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGasPedal * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[3].transform.position);
                 goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGasPedal * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[2].transform.position);
-                goVehicle.rigidbody.AddTorque(goVehicle.transform.up * Mathf.Abs(valLeftY) * 20.0f * Time.fixedDeltaTime);
+                goVehicle.rigidbody.AddTorque(goVehicle.transform.up * -valLeftY * 20.0f * Time.fixedDeltaTime);
             
                 break;
            
@@ -204,7 +204,7 @@ public partial class Game : MonoBehaviour
         {
             goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGas * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[3].transform.position);
             goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGas * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[2].transform.position);
-            goVehicle.rigidbody.AddTorque(goVehicle.transform.up * Mathf.Abs(valLeftY) * 20.0f * Time.fixedDeltaTime);
+            goVehicle.rigidbody.AddTorque(goVehicle.transform.up * -valLeftY * 20.0f * Time.fixedDeltaTime);
         }
 
         // generic constant force applied on Y
@@ -322,7 +322,7 @@ public partial class Game : MonoBehaviour
                 valLeftX = InputManager.ActiveDevice.LeftStickX;
                 if (valLeftX != 0)
                 {
-                    rotationCorrectionsVehicle.x += 0.3f * -valLeftX;
+                    rotationCorrectionsVehicle.x += 0.3f * valLeftX;
                     goVehicle.rigidbody.AddForce(new Vector3(valLeftX * inventory.selectedChute.parachuteSteeringForce,
                                                                 0,
                                                                 0));
@@ -382,7 +382,7 @@ public partial class Game : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.UpArrow) || 
             (InputManager.ActiveDevice.DPadUp.HasChanged && InputManager.ActiveDevice.DPadUp.IsPressed) ||
-            (InputManager.ActiveDevice.LeftStickY.HasChanged && InputManager.ActiveDevice.LeftStickY < -0.6f && InputManager.ActiveDevice.LeftStickY.LastValue > -0.6f))
+            (InputManager.ActiveDevice.LeftStickY.HasChanged && InputManager.ActiveDevice.LeftStickY > 0.6f && InputManager.ActiveDevice.LeftStickY.LastValue < 0.6f))
         {
             var axisedEventUp = new AxisEventData(EventSystem.current);
             axisedEventUp.moveDir = MoveDirection.Up;
@@ -391,7 +391,7 @@ public partial class Game : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.DownArrow) || 
             (InputManager.ActiveDevice.DPadDown.HasChanged && InputManager.ActiveDevice.DPadDown.IsPressed) ||
-            (InputManager.ActiveDevice.LeftStickY.HasChanged && InputManager.ActiveDevice.LeftStickY > 0.6f && InputManager.ActiveDevice.LeftStickY.LastValue < 0.6f))
+            (InputManager.ActiveDevice.LeftStickY.HasChanged && InputManager.ActiveDevice.LeftStickY < -0.6f && InputManager.ActiveDevice.LeftStickY.LastValue > -0.6f))
         {
             var axisedEventDown = new AxisEventData(EventSystem.current);
             axisedEventDown.moveDir = MoveDirection.Down;

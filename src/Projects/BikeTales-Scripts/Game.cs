@@ -610,6 +610,7 @@ public partial class Game : MonoBehaviour {
 		}
 		
 		if (except!=string.Empty) {
+			btn = null;
 	        go = GameObject.Find(except);
 			if (go!=null) 
 			{
@@ -642,19 +643,19 @@ public partial class Game : MonoBehaviour {
                 break;
         }
 		go = GameObject.Find("GUI/Playing/Canvas/ButtonSpring");
-		Button btn = go.GetComponent<Button>();
+		Button btn = go != null ? go.GetComponent<Button>() : null;
 		if (btn!=null) 
 		{
 			btn.interactable=true;
 		}
 		go = GameObject.Find("GUI/Playing/Canvas/ButtonRocket");
-		btn = go.GetComponent<Button>();
+		btn = go != null ? go.GetComponent<Button>() : null;
 		if (btn!=null) 
 		{
 			btn.interactable=true;
 		}		
 		go = GameObject.Find("GUI/Playing/Canvas/ButtonParachute");
-		btn = go.GetComponent<Button>();
+		btn = go != null ? go.GetComponent<Button>() : null;
 		if (btn!=null) 
 		{
 			btn.interactable=true;

@@ -14,7 +14,7 @@ public partial class Game : MonoBehaviour {
 	/// <param name="state">State.</param>
 	public void ChangeGameState(GameState state)
 	{
-		stateGamePrevious = state;
+		stateGamePrevious = stateGameCurrent;
 
 		int i = 0;
 		UnityEngine.Time.timeScale = 1.34f;
@@ -731,24 +731,24 @@ public partial class Game : MonoBehaviour {
 
 					if (countFlips > 0)
 					{
-						if (PlayerPrefs.HasKey("CountFlips" + level.currentLevel))
+						if (PlayerPrefs.HasKey("CountFlips" + level.currentLevel.key))
 						{
-							PlayerPrefs.SetInt("CountFlips" + level.currentLevel, PlayerPrefs.GetInt("CountFlips" + level.currentLevel) + countFlips);
+							PlayerPrefs.SetInt("CountFlips" + level.currentLevel.key, PlayerPrefs.GetInt("CountFlips" + level.currentLevel.key) + countFlips);
 						}
 						else
 						{
-							PlayerPrefs.SetInt("CountFlips" + level.currentLevel, countFlips);
+							PlayerPrefs.SetInt("CountFlips" + level.currentLevel.key, countFlips);
 						}
 					}
 
 
-					if (PlayerPrefs.HasKey("CountJumps" + level.currentLevel))
+					if (PlayerPrefs.HasKey("CountJumps" + level.currentLevel.key))
 					{
-						PlayerPrefs.SetInt("CountJumps" + level.currentLevel, PlayerPrefs.GetInt("CountJumps" + level.currentLevel) + 1);
+						PlayerPrefs.SetInt("CountJumps" + level.currentLevel.key, PlayerPrefs.GetInt("CountJumps" + level.currentLevel.key) + 1);
 					}
 					else
 					{
-						PlayerPrefs.SetInt("CountJumps" + level.currentLevel, 1);
+						PlayerPrefs.SetInt("CountJumps" + level.currentLevel.key, 1);
 					}
 					
 

@@ -652,7 +652,7 @@ public class Level
             }
         }
 
-        if (sGrassSegmentPalette[3].Contains(objSegment.name.Substring(0, objSegment.name.Length - 7)))
+        if (sGrassSegmentPalette[3].EndsWith("/" + objSegment.name.Substring(0, objSegment.name.Length - 7)))
         {
             intObjectCount = random.Next(1, 10);
 
@@ -1149,9 +1149,10 @@ public class Level
 
         for (index = 0; index < (currentLevel.segmentcount - 2); index++)
         {
-            if (transitionSegment == null)
+            if (nextSegment == null)
             {
                 currentSegment = shufflebagThemeSegments.Next();
+                listSegments.Add(currentSegment);
                 nextSegment = shufflebagThemeSegments.Next();
                 transitionSegment = DetermineSegmentTransition(currentSegment, nextSegment);
             }
@@ -1162,7 +1163,6 @@ public class Level
                 transitionSegment = DetermineSegmentTransition(currentSegment, nextSegment);
             }
 
-            listSegments.Add(currentSegment);
             if (transitionSegment != null)
             {
                 listSegments.Add(transitionSegment);

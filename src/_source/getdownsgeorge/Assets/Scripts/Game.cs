@@ -582,6 +582,8 @@ public partial class Game : MonoBehaviour {
 							}
 						} else {
 							textLevel = selectedWorld + " - " + (countLevel + 1) + "\n Doesn't Exist";
+							GameObject.Find("GUI/LevelSelect/Canvas/ButtonLevelSlot" + (countLevel + 1) + "/Text").GetComponent<Text>().text = textLevel;
+							countStars += 3;
 						}
 					} else {
 						goLevelSelectButtons[countLevel].SetActive(false);

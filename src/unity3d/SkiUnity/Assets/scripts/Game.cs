@@ -441,9 +441,11 @@ public partial class Game : MonoBehaviour {
 				}
 				score.achievements.IncrementMetric("metricTotalPurpleStars");
 			}
-			if(item.gameObject.name.Contains("Grand") == true && audioItemGoldStar != null) {
+			if(item.gameObject.name.Contains("Grand") == true) {
 				//unlock 4th star
-				Camera.main.audio.PlayOneShot(audioItemGoldStar);
+				if(audioItemGoldStar != null) {
+					Camera.main.audio.PlayOneShot(audioItemGoldStar);
+				}
 				PlayerPrefs.SetInt("Star" + level.currentLevel.key + "-10", 1);
 				GameObject goStarAtPlacement = GameObject.Find ("GUI/Finished/Canvas/ButtonStarBank/GrandStar");
 				Image iconStar = goStarAtPlacement.GetComponent<Image>();
