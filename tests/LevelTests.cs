@@ -21,7 +21,7 @@ public class LevelTests
 		Assert.Equal("Grass/Segment_Start_NoRamp", segments[0]);
 		Assert.Equal("Grass/Segment_Finish", segments[segments.Length - 1]);
 
-		// Each pair of segments that needs a transition has it between them, and no segment stands twice for one draw.
+		// Each pair of segments that needs a transition has it between them, and each transition stands between its pair.
 		System.Reflection.MethodInfo transitionOf = typeof(Level).GetMethod("DetermineSegmentTransition", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 		Level level = new Level();
 		for (int i = 1; i + 1 < segments.Length; i++) {
