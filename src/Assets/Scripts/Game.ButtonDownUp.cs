@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CapsLockSolutions = LanvoTia;
 
 #pragma warning disable 108,114
 
@@ -91,7 +90,7 @@ public partial class Game : MonoBehaviour
 					BeginUsingEquipment( inventory.selectedRocket );
 				}
 				if( inventory.selectedRocket.key == "Rocket_4" && buttonRocket.enabled ) {
-					if( CapsLockSolutions.PlayerPrefs.GetInt( "Coins" ) >= 2 ) {
+					if( LanvoTia.PlayerPrefs.GetInt( "Coins" ) >= 2 ) {
 						BeginUsingEquipment( inventory.selectedRocket );
 					} else {
 						ShowQuickInfo( "Need coins", Color.white, 46 );

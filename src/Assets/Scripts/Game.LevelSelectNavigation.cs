@@ -1,10 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CapsLockSolutions = LanvoTia;
 
 public partial class Game : MonoBehaviour { 
 	private void UpdateNavigationForLevelSelectButtons() {
-		int worldIndex = CapsLockSolutions.PlayerPrefs.GetInt("SelectedWorld");
+		int worldIndex = LanvoTia.PlayerPrefs.GetInt("SelectedWorld");
 		
 		// Main UI Navigation Input
 		Button buttonMainUI = GameObject.Find("GUI/LevelSelect/Canvas/ButtonBack").GetComponent<Button>();

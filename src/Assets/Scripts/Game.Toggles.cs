@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CapsLockSolutions = LanvoTia;
 using UnityEngine.EventSystems;
 
 public partial class Game : MonoBehaviour
@@ -26,9 +25,9 @@ public partial class Game : MonoBehaviour
         if ( toggle.name.Contains( "Coin" ) && toggle.isOn && dictEquipmentStore[toggle.name].isUnlocked == false )
         {
             var itemCost = inventory.dictEquipment[dictEquipmentStore[toggle.name].itemkey].coins;
-            if ( CapsLockSolutions.PlayerPrefs.GetInt("Coins") >= itemCost )
+            if ( LanvoTia.PlayerPrefs.GetInt("Coins") >= itemCost )
             {
-                CapsLockSolutions.PlayerPrefs.SetInt("Coins", CapsLockSolutions.PlayerPrefs.GetInt("Coins") - itemCost );
+                LanvoTia.PlayerPrefs.SetInt("Coins", LanvoTia.PlayerPrefs.GetInt("Coins") - itemCost );
 
                 GameObject.Find("GUI/Coins/Canvas/" + toggle.name + "/Background/Cost").GetComponent<Text>().text = string.Empty;
                 GameObject.Find("GUI/Coins/Canvas/" + toggle.name + "/Background").GetComponent<Image>().sprite = Resources.Load<Sprite>("GUI/Coins/CoinCard_Background");
@@ -39,9 +38,9 @@ public partial class Game : MonoBehaviour
                 toggleTemp.interactable = false;
 
                 dictEquipmentStore[toggle.name].isUnlocked = true;
-                CapsLockSolutions.PlayerPrefs.SetInt(dictEquipmentStore[toggle.name].itemkey, 1);
+                LanvoTia.PlayerPrefs.SetInt(dictEquipmentStore[toggle.name].itemkey, 1);
 
-                GameObject.Find("GUI/Coins/Canvas/ButtonCoinBank/Text").GetComponent<Text>().text = CapsLockSolutions.PlayerPrefs.GetInt("Coins").ToString();
+                GameObject.Find("GUI/Coins/Canvas/ButtonCoinBank/Text").GetComponent<Text>().text = LanvoTia.PlayerPrefs.GetInt("Coins").ToString();
 
                 Camera.main.GetComponent<AudioSource>().PlayOneShot( audioStoreBuy );
 
@@ -77,7 +76,7 @@ public partial class Game : MonoBehaviour
             rtTemp.anchoredPosition += new Vector2(0, 300);
 
 
-            intTemp = CapsLockSolutions.PlayerPrefs.GetInt( "QualitySettings" );
+            intTemp = LanvoTia.PlayerPrefs.GetInt( "QualitySettings" );
 
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Settings/ButtonQualityLow");
@@ -166,8 +165,8 @@ public partial class Game : MonoBehaviour
 
             goInterfaceCharacters.SetActive( true );
 
-            CapsLockSolutions.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Characters" );
-            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Characters/ToggleGroupCharacters/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedHero")));
+            LanvoTia.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Characters" );
+            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Characters/ToggleGroupCharacters/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedHero")));
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Characters/ImageCharacters");
             rtTemp = goTemp.GetComponent<RectTransform>();
@@ -182,7 +181,7 @@ public partial class Game : MonoBehaviour
             for ( intTemp = 2; intTemp < 5; intTemp++ )
             {
                 itemkeyRaw = "Hero_" + intTemp.ToString();
-                if ( CapsLockSolutions.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
+                if ( LanvoTia.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
                 {
                     GameObject.Find("GUI/Equipment/Canvas/Characters/ToggleGroupCharacters/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/CoinCard_LockedWide" );
                     GameObject.Find("GUI/Equipment/Canvas/Characters/ToggleGroupCharacters/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().transform.localPosition = new Vector3(-1, 1, 0);
@@ -195,10 +194,10 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            itemkeyRaw = CapsLockSolutions.PlayerPrefs.GetString( "SelectedHero" );
+            itemkeyRaw = LanvoTia.PlayerPrefs.GetString( "SelectedHero" );
             itemkeyRaw = itemkeyRaw.Substring( itemkeyRaw.Length - 1 );
             GameObject.Find("GUI/Equipment/Canvas/Characters/ToggleGroupCharacters/ToggleHero_"+itemkeyRaw).GetComponent<Toggle>().isOn = true;
-            textEquipmentItemInfo.text = inventory.dictEquipment[CapsLockSolutions.PlayerPrefs.GetString("SelectedHero")].name;
+            textEquipmentItemInfo.text = inventory.dictEquipment[LanvoTia.PlayerPrefs.GetString("SelectedHero")].name;
         }
 
         //============================================================
@@ -214,11 +213,11 @@ public partial class Game : MonoBehaviour
             goInterfaceCharacters.SetActive( false );
             goInterfaceVehicles.SetActive( false );
 
-            CapsLockSolutions.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Wheels" );
-            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedWheels")));
+            LanvoTia.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Wheels" );
+            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedWheels")));
 
             var pointer = new PointerEventData(EventSystem.current);
-            ExecuteEvents.Execute(GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedWheels")),
+            ExecuteEvents.Execute(GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedWheels")),
                                   pointer,
                                   ExecuteEvents.pointerDownHandler);
 
@@ -235,7 +234,7 @@ public partial class Game : MonoBehaviour
             for ( intTemp = 2; intTemp < 5; intTemp++ )
             {
                 itemkeyRaw = "Wheel_" + intTemp.ToString();
-                if ( CapsLockSolutions.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
+                if ( LanvoTia.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
                 {
                     GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/CoinCard_Locked" );
                     GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle" + itemkeyRaw).GetComponent<Toggle>().interactable = false;
@@ -247,8 +246,8 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle"+ CapsLockSolutions.PlayerPrefs.GetString("SelectedWheels")).GetComponent<Toggle>().isOn = true;
-            textEquipmentItemInfo.text = inventory.dictEquipment[CapsLockSolutions.PlayerPrefs.GetString("SelectedWheels")].name;
+            GameObject.Find("GUI/Equipment/Canvas/Wheels/ToggleGroupWheels/Toggle"+ LanvoTia.PlayerPrefs.GetString("SelectedWheels")).GetComponent<Toggle>().isOn = true;
+            textEquipmentItemInfo.text = inventory.dictEquipment[LanvoTia.PlayerPrefs.GetString("SelectedWheels")].name;
         }
 
         //============================================================
@@ -264,8 +263,8 @@ public partial class Game : MonoBehaviour
             goInterfaceCharacters.SetActive( false );
             goInterfaceVehicles.SetActive( false );
 
-            CapsLockSolutions.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Rockets" );
-            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Rockets/ToggleGroupRockets/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedRocket")));
+            LanvoTia.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Rockets" );
+            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Rockets/ToggleGroupRockets/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedRocket")));
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Rockets/ImageRockets");
             rtTemp = goTemp.GetComponent<RectTransform>();
@@ -280,7 +279,7 @@ public partial class Game : MonoBehaviour
             for ( intTemp = 2; intTemp < 5; intTemp++ )
             {
                 itemkeyRaw = "Rocket_" + intTemp.ToString();
-                if ( CapsLockSolutions.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
+                if ( LanvoTia.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
                 {
                     GameObject.Find("GUI/Equipment/Canvas/Rockets/ToggleGroupRockets/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/CoinCard_Locked" );
                     GameObject.Find("GUI/Equipment/Canvas/Rockets/ToggleGroupRockets/Toggle" + itemkeyRaw).GetComponent<Toggle>().interactable = false;
@@ -292,8 +291,8 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            GameObject.Find("GUI/Equipment/Canvas/Rockets/ToggleGroupRockets/Toggle"+ CapsLockSolutions.PlayerPrefs.GetString("SelectedRocket")).GetComponent<Toggle>().isOn = true;
-            textEquipmentItemInfo.text = inventory.dictEquipment[CapsLockSolutions.PlayerPrefs.GetString("SelectedRocket")].name;
+            GameObject.Find("GUI/Equipment/Canvas/Rockets/ToggleGroupRockets/Toggle"+ LanvoTia.PlayerPrefs.GetString("SelectedRocket")).GetComponent<Toggle>().isOn = true;
+            textEquipmentItemInfo.text = inventory.dictEquipment[LanvoTia.PlayerPrefs.GetString("SelectedRocket")].name;
         }
 
         //============================================================
@@ -309,8 +308,8 @@ public partial class Game : MonoBehaviour
             goInterfaceCharacters.SetActive( false );
             goInterfaceVehicles.SetActive( false );
 
-            CapsLockSolutions.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Parachutes" );
-            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Parachutes/ToggleGroupParachutes/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedParachute")));
+            LanvoTia.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Parachutes" );
+            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Parachutes/ToggleGroupParachutes/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedParachute")));
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Parachutes/ImageParachutes");
             rtTemp = goTemp.GetComponent<RectTransform>();
@@ -325,7 +324,7 @@ public partial class Game : MonoBehaviour
             for ( intTemp = 2; intTemp < 5; intTemp++ )
             {
                 itemkeyRaw = "Parachute_" + intTemp.ToString();
-                if ( CapsLockSolutions.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
+                if ( LanvoTia.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
                 {
                     GameObject.Find("GUI/Equipment/Canvas/Parachutes/ToggleGroupParachutes/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/CoinCard_Locked" );
                     GameObject.Find("GUI/Equipment/Canvas/Parachutes/ToggleGroupParachutes/Toggle" + itemkeyRaw).GetComponent<Toggle>().interactable = false;
@@ -337,8 +336,8 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            GameObject.Find("GUI/Equipment/Canvas/Parachutes/ToggleGroupParachutes/Toggle"+ CapsLockSolutions.PlayerPrefs.GetString("SelectedParachute")).GetComponent<Toggle>().isOn = true;
-            textEquipmentItemInfo.text = inventory.dictEquipment[CapsLockSolutions.PlayerPrefs.GetString("SelectedParachute")].name;
+            GameObject.Find("GUI/Equipment/Canvas/Parachutes/ToggleGroupParachutes/Toggle"+ LanvoTia.PlayerPrefs.GetString("SelectedParachute")).GetComponent<Toggle>().isOn = true;
+            textEquipmentItemInfo.text = inventory.dictEquipment[LanvoTia.PlayerPrefs.GetString("SelectedParachute")].name;
         }
 
         //============================================================
@@ -354,8 +353,8 @@ public partial class Game : MonoBehaviour
             goInterfaceCharacters.SetActive( false );
             goInterfaceVehicles.SetActive( false );
 
-            CapsLockSolutions.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Springs" );
-            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Springs/ToggleGroupSprings/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedSpring")));
+            LanvoTia.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Springs" );
+            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Springs/ToggleGroupSprings/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedSpring")));
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Springs/ImageSprings");
             rtTemp = goTemp.GetComponent<RectTransform>();
@@ -370,7 +369,7 @@ public partial class Game : MonoBehaviour
             for ( intTemp = 2; intTemp < 5; intTemp++ )
             {
                 itemkeyRaw = "Spring_" + intTemp.ToString();
-                if ( CapsLockSolutions.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
+                if ( LanvoTia.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
                 {
                     GameObject.Find("GUI/Equipment/Canvas/Springs/ToggleGroupSprings/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/CoinCard_Locked" );
                     GameObject.Find("GUI/Equipment/Canvas/Springs/ToggleGroupSprings/Toggle" + itemkeyRaw).GetComponent<Toggle>().interactable = false;
@@ -382,8 +381,8 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            GameObject.Find("GUI/Equipment/Canvas/Springs/ToggleGroupSprings/Toggle"+ CapsLockSolutions.PlayerPrefs.GetString("SelectedSpring")).GetComponent<Toggle>().isOn = true;
-            textEquipmentItemInfo.text = inventory.dictEquipment[CapsLockSolutions.PlayerPrefs.GetString("SelectedSpring")].name;
+            GameObject.Find("GUI/Equipment/Canvas/Springs/ToggleGroupSprings/Toggle"+ LanvoTia.PlayerPrefs.GetString("SelectedSpring")).GetComponent<Toggle>().isOn = true;
+            textEquipmentItemInfo.text = inventory.dictEquipment[LanvoTia.PlayerPrefs.GetString("SelectedSpring")].name;
         }
 
         //============================================================
@@ -399,8 +398,8 @@ public partial class Game : MonoBehaviour
             goInterfaceCharacters.SetActive( false );
             goInterfaceVehicles.SetActive( true );
 
-            CapsLockSolutions.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Vehicles" );
-            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Vehicles/ToggleGroupVehicles/Toggle" + CapsLockSolutions.PlayerPrefs.GetString("SelectedTransport")));
+            LanvoTia.PlayerPrefs.SetString( "LastEquipmentMainToggle", "Vehicles" );
+            EventSystem.current.SetSelectedGameObject (GameObject.Find("GUI/Equipment/Canvas/Vehicles/ToggleGroupVehicles/Toggle" + LanvoTia.PlayerPrefs.GetString("SelectedTransport")));
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Vehicles/ImageTransports");
             rtTemp = goTemp.GetComponent<RectTransform>();
@@ -415,7 +414,7 @@ public partial class Game : MonoBehaviour
             for ( intTemp = 2; intTemp < 5; intTemp++ )
             {
                 itemkeyRaw = "Transport_" + intTemp.ToString();
-                if ( CapsLockSolutions.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
+                if ( LanvoTia.PlayerPrefs.GetInt( itemkeyRaw ) == 0 )
                 {
                     GameObject.Find("GUI/Equipment/Canvas/Vehicles/ToggleGroupVehicles/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/CoinCard_LockedWide" );
                     GameObject.Find("GUI/Equipment/Canvas/Vehicles/ToggleGroupVehicles/Toggle" + itemkeyRaw + "/Background/Overlay").GetComponent<Image>().transform.localPosition = new Vector3(-1, 1, 0);
@@ -428,10 +427,10 @@ public partial class Game : MonoBehaviour
                 }
             }
 
-            itemkeyRaw = CapsLockSolutions.PlayerPrefs.GetString( "SelectedTransport" );
+            itemkeyRaw = LanvoTia.PlayerPrefs.GetString( "SelectedTransport" );
             itemkeyRaw = itemkeyRaw.Substring( itemkeyRaw.Length - 1 );
             GameObject.Find("GUI/Equipment/Canvas/Vehicles/ToggleGroupVehicles/ToggleTransport_"+itemkeyRaw).GetComponent<Toggle>().isOn = true;
-            textEquipmentItemInfo.text = inventory.dictEquipment[CapsLockSolutions.PlayerPrefs.GetString("SelectedTransport")].name;
+            textEquipmentItemInfo.text = inventory.dictEquipment[LanvoTia.PlayerPrefs.GetString("SelectedTransport")].name;
         }
 
 
@@ -451,7 +450,7 @@ public partial class Game : MonoBehaviour
                 if ( inventory.dictEquipment.ContainsKey("Wheel_" + itemkeyRaw ) )
                 {
                     textEquipmentItemInfo.text = inventory.dictEquipment["Wheel_" + itemkeyRaw].name;
-                    CapsLockSolutions.PlayerPrefs.SetString( "SelectedWheels", "Wheel_" + itemkeyRaw );
+                    LanvoTia.PlayerPrefs.SetString( "SelectedWheels", "Wheel_" + itemkeyRaw );
                     GameObject.Find("GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleWheels/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/Wheel_" + itemkeyRaw );
                 }
                 intTemp = 4;
@@ -465,7 +464,7 @@ public partial class Game : MonoBehaviour
                 if ( inventory.dictEquipment.ContainsKey("Rocket_" + itemkeyRaw ) )
                 {
                     textEquipmentItemInfo.text = inventory.dictEquipment["Rocket_" + itemkeyRaw].name;
-                    CapsLockSolutions.PlayerPrefs.SetString( "SelectedRocket", "Rocket_" + itemkeyRaw );
+                    LanvoTia.PlayerPrefs.SetString( "SelectedRocket", "Rocket_" + itemkeyRaw );
                     GameObject.Find("GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleRockets/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/Rocket_" + itemkeyRaw );
                 }
                 else
@@ -483,7 +482,7 @@ public partial class Game : MonoBehaviour
                 if ( inventory.dictEquipment.ContainsKey("Parachute_" + itemkeyRaw ) )
                 {
                     textEquipmentItemInfo.text = inventory.dictEquipment["Parachute_" + itemkeyRaw].name;
-                    CapsLockSolutions.PlayerPrefs.SetString( "SelectedParachute", "Parachute_" + itemkeyRaw );
+                    LanvoTia.PlayerPrefs.SetString( "SelectedParachute", "Parachute_" + itemkeyRaw );
                     GameObject.Find("GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleParachutes/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/Parachute_" + itemkeyRaw );
                 }
                 intTemp = 4;
@@ -497,7 +496,7 @@ public partial class Game : MonoBehaviour
                 if ( inventory.dictEquipment.ContainsKey("Spring_" + itemkeyRaw ) )
                 {
                     textEquipmentItemInfo.text = inventory.dictEquipment["Spring_" + itemkeyRaw].name;
-                    CapsLockSolutions.PlayerPrefs.SetString( "SelectedSpring", "Spring_" + itemkeyRaw );
+                    LanvoTia.PlayerPrefs.SetString( "SelectedSpring", "Spring_" + itemkeyRaw );
                     GameObject.Find("GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleSprings/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/Spring_" + itemkeyRaw );
                 }
                 intTemp = 4;
@@ -509,7 +508,7 @@ public partial class Game : MonoBehaviour
             if ( goInterfaceCharacters.activeSelf && toggle.name == "ToggleHero_" + itemkeyRaw && toggle.isOn )
             {
                 textEquipmentItemInfo.text = inventory.dictEquipment["Hero_" + itemkeyRaw].name;
-                CapsLockSolutions.PlayerPrefs.SetString( "SelectedHero", "Hero_" + itemkeyRaw );
+                LanvoTia.PlayerPrefs.SetString( "SelectedHero", "Hero_" + itemkeyRaw );
                 GameObject.Find("GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleCharacters/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/Hero_" + itemkeyRaw );
 
                 intTemp = 4;
@@ -521,7 +520,7 @@ public partial class Game : MonoBehaviour
             if ( goInterfaceVehicles.activeSelf && toggle.name == "ToggleTransport_" + itemkeyRaw && toggle.isOn )
             {
                 textEquipmentItemInfo.text = inventory.dictEquipment["Transport_" + itemkeyRaw].name;
-                CapsLockSolutions.PlayerPrefs.SetString( "SelectedTransport", "Transport_" + itemkeyRaw );
+                LanvoTia.PlayerPrefs.SetString( "SelectedTransport", "Transport_" + itemkeyRaw );
                 GameObject.Find("GUI/Equipment/Canvas/ToggleGroupMainButtons/ToggleVehicles/Background/Overlay").GetComponent<Image>().sprite = Resources.Load<Sprite>( "GUI/Coins/Transport_" + itemkeyRaw );
 
                 intTemp = 4;
