@@ -406,7 +406,7 @@ public class PadController : MonoBehaviour
             case ControllerButtons.UP:
                 isD = mPadData[id].up;
                 was = !(mPadDataOld[id].up);
-                return isD && was ? true : false;
+                return isD && was;
             case ControllerButtons.DOWN:
                 isD = mPadData[id].down;
                 was = !(mPadDataOld[id].down);
@@ -414,7 +414,7 @@ public class PadController : MonoBehaviour
             case ControllerButtons.LEFT:
                 isD = mPadData[id].left;
                 was = !(mPadDataOld[id].left);
-                return isD && was ? true : false;
+                return isD && was;
             case ControllerButtons.RIGHT:
                 isD = mPadData[id].right;
                 was = !(mPadDataOld[id].right);

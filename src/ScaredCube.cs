@@ -5,8 +5,7 @@ public class ScaredCube : BaseEnemyCube {
 	// Update is called once per frame
 	protected override void Update () {
 		base.Update();
-		EnemyProgram currentScript = currentProgram;
-		switch (currentScript) 
+		switch (currentProgram) 
 		{
 		case EnemyProgram.idle:
 			switch (iStep) 
@@ -32,7 +31,7 @@ public class ScaredCube : BaseEnemyCube {
 				break;
 			}//	switch (iStep)
 			break;
-		}// switch (currentScript)
+		}// switch (currentProgram)
 		
 	}//	void Update ()
 }

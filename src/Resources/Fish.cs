@@ -21,11 +21,11 @@ public class Fish : MonoBehaviour
 		transform.position = thisTargetPosition;
 		if (direction == -1) 
 		{
-			transform.rotation = UnityEngine.Quaternion.Euler (-90, 0, -90);
+			transform.rotation = Quaternion.Euler (-90, 0, -90);
 		} 
 		if (direction == 1) 
 		{
-			transform.rotation = UnityEngine.Quaternion.Euler (-90, 0, 90);
+			transform.rotation = Quaternion.Euler (-90, 0, 90);
 		} 
 		skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
     }
@@ -38,11 +38,11 @@ public class Fish : MonoBehaviour
 				direction = direction * -1;
 				if (direction == -1) 
 				{
-					transform.rotation = UnityEngine.Quaternion.Euler (-90, 0, -90);
+					transform.rotation = Quaternion.Euler (-90, 0, -90);
 				} 
 				if (direction == 1) 
 				{
-					transform.rotation = UnityEngine.Quaternion.Euler (-90, 0, 90);
+					transform.rotation = Quaternion.Euler (-90, 0, 90);
 				} 
 			
 			}

@@ -25,7 +25,7 @@ public class Bird : MonoBehaviour
         transform.position = thisTargetPosition;
         if (clockwise)
         {
-            transform.rotation = UnityEngine.Quaternion.Euler(transform.eulerAngles.x, 180, transform.eulerAngles.z);
+            transform.rotation = Quaternion.Euler(transform.eulerAngles.x, 180, transform.eulerAngles.z);
         }
         skinnedMeshRenderer = GetComponent<SkinnedMeshRenderer>();
     }
@@ -46,7 +46,7 @@ public class Bird : MonoBehaviour
         transform.position = pos;
         birdDirectionY = transform.position.y - birdLastY;
         birdMorph = (Mathf.Sin(Time.time * birdMorphSpeed) * 100);
-        if (birdDirectionY > -0)
+        if (birdDirectionY > 0)
         {
             if (birdMorph >= 0)
             {

@@ -56,7 +56,7 @@ public partial class Game : MonoBehaviour
 						RectTransform rectImage = GameObject.Find("GUI/Coins/Canvas/" + buttonName + "/Icon").GetComponent<RectTransform>();
 						rectImage.localScale = Vector3.zero;
 
-						GoTween goTweenIcon = new GoTween(rectImage.GetComponent<RectTransform>(), 0.5f, new GoTweenConfig().vector3Prop("localScale", new Vector3(1f, 1f, 1f)).setEaseType(GoEaseType.Linear), null);
+						GoTween goTweenIcon = new GoTween(rectImage, 0.5f, new GoTweenConfig().vector3Prop("localScale", new Vector3(1f, 1f, 1f)).setEaseType(GoEaseType.Linear), null);
 						goTweenIcon.autoRemoveOnComplete = true;
 						Go.addTween(goTweenIcon);
 

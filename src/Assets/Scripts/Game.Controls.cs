@@ -226,9 +226,9 @@ public partial class Game : MonoBehaviour
         float gripAngle = Mathf.Clamp(1.0f - velocityThreshold, 0.1f, 1f);
 
         // apply steering
-        WheelCollider wheelFrontLeft = (WheelCollider)colliderWheels[0];
+        WheelCollider wheelFrontLeft = colliderWheels[0];
         var wheelSteeringUpdate = -valLeftX * gripAngle * inventory.selectedWheels.wheelsMaxSteeringAngle;
-        ((WheelCollider)colliderWheels[1]).steerAngle = wheelSteeringUpdate;
+        colliderWheels[1].steerAngle = wheelSteeringUpdate;
         wheelFrontLeft.steerAngle = wheelSteeringUpdate;
     }
 

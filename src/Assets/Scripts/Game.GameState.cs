@@ -17,8 +17,8 @@ public partial class Game : MonoBehaviour {
 		stateGamePrevious = stateGameCurrent;
 
 		int i = 0;
-		UnityEngine.Time.timeScale = 1.34f;
-		UnityEngine.Time.fixedDeltaTime = UnityEngine.Time.timeScale * 0.02f;
+		Time.timeScale = 1.34f;
+		Time.fixedDeltaTime = Time.timeScale * 0.02f;
 
 		switch(state)
 		{
@@ -588,7 +588,7 @@ public partial class Game : MonoBehaviour {
 				}
 			}
 			
-			if ((inventory.selectedSpring.key is string) && (inventory.selectedSpring.key == "Spring_4"))
+			if (inventory.selectedSpring.key == "Spring_4")
 			{
 				if (countSecondJump > 1)
 				{

@@ -965,7 +965,7 @@ public partial class Game : MonoBehaviour {
 							{
 								text.text = LanvoTia.PlayerPrefs.GetInt("FinishCount" + levelToLoad).ToString();
 							} else {
-								text.GetComponent<Text>().text = "0";
+								text.text = "0";
 							}
 							break;
 					}

@@ -192,7 +192,7 @@ public partial class Game : MonoBehaviour {
             case GameState.TitleScreen:
                 // No node for first position because there's a pre-set position.
                 CameraNode node = new CameraNode();
-                (Camera.main.transform).position = dictCamera["CameraPositionTitleScreen"].position;
+                Camera.main.transform.position = dictCamera["CameraPositionTitleScreen"].position;
                 
 				node.targetPosition = dictCamera["CameraPositionTitleScreen"];
                 node.targetLookAt = dictCamera["CameraLookAtTargetTitleScreen"];

@@ -186,7 +186,7 @@ public partial class Game : MonoBehaviour {
 		
 		// Check if this is the first game run, and reset the data, if so.
 		if(PlayerPrefs.HasKey("StatsCountPlays")) {
-			PlayerPrefs.SetInt("StatsCountPlays", + (PlayerPrefs.GetInt("StatsCountPlays") + 1) );
+			PlayerPrefs.SetInt("StatsCountPlays", PlayerPrefs.GetInt("StatsCountPlays") + 1);
 		}
 		else {
 			// Reset coin count.

@@ -344,7 +344,7 @@ public partial class Game : MonoBehaviour {
 				return;
 			}
 			flowCurrent.timeScale = 2f;
-			foreach(AbstractTweenProperty ap in ((AbstractGoTweenCollection)flowCurrent).allTweenProperties()) {
+			foreach(AbstractTweenProperty ap in flowCurrent.allTweenProperties()) {
 				ap.setEaseType(GoEaseType.Linear);
 			}
 			flowCurrent.playBackwards();
@@ -365,7 +365,7 @@ public partial class Game : MonoBehaviour {
 			goVehicle.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 			goCharacter.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 			flowCurrent.timeScale = 2f;
-			foreach(AbstractTweenProperty ap in ((AbstractGoTweenCollection)flowCurrent).allTweenProperties()) {
+			foreach(AbstractTweenProperty ap in flowCurrent.allTweenProperties()) {
 				ap.setEaseType(GoEaseType.Linear);
 			}
 			flowCurrent.playBackwards();
@@ -387,7 +387,7 @@ public partial class Game : MonoBehaviour {
 			score.achievements.IncrementMetric("metricTotalFinishes");
 			
 			flowCurrent.timeScale = 2f;
-			foreach(AbstractTweenProperty ap in ((AbstractGoTweenCollection)flowCurrent).allTweenProperties()) {
+			foreach(AbstractTweenProperty ap in flowCurrent.allTweenProperties()) {
 				ap.setEaseType(GoEaseType.Linear);
 			}
 			flowCurrent.playBackwards();

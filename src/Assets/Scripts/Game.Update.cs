@@ -12,7 +12,7 @@ public partial class Game : MonoBehaviour
         {
             return;
         }
-		timerPlayerPrefsSave -= UnityEngine.Time.unscaledDeltaTime;
+		timerPlayerPrefsSave -= Time.unscaledDeltaTime;
 		if (timerPlayerPrefsSave < 0f)
 		{
 			timerPlayerPrefsSave = 5f;
@@ -22,7 +22,7 @@ public partial class Game : MonoBehaviour
 		{
 			if (currentBottomMessage.timeoutAutoHide > 0f)
 			{
-				currentBottomMessage.timeoutAutoHide -= UnityEngine.Time.unscaledDeltaTime;
+				currentBottomMessage.timeoutAutoHide -= Time.unscaledDeltaTime;
 				if (currentBottomMessage.timeoutAutoHide < 0f)
 				{
 					if (queueBottomMessages.Count > 0)
@@ -41,7 +41,7 @@ public partial class Game : MonoBehaviour
 		case InterfaceState.Loading:
 			break;
 		case InterfaceState.Playing:
-			this.timerCoinAudioLimiter -= UnityEngine.Time.deltaTime;
+			this.timerCoinAudioLimiter -= Time.deltaTime;
 			if (InputManager.ActiveDevice.RightBumper.WasPressed && stateInterface == InterfaceState.Playing)
 			{
 				PointerEventData pointer = new PointerEventData(EventSystem.current);
@@ -72,11 +72,11 @@ public partial class Game : MonoBehaviour
 		case GameState.Playing:
 			if (this.level.currentLevel.objective == LevelValue.LevelObjective.Stars)
 			{
-				timerLevelPlayingTime -= UnityEngine.Time.unscaledDeltaTime;
+				timerLevelPlayingTime -= Time.unscaledDeltaTime;
 			}
 			else if (this.level.currentLevel.objective == LevelValue.LevelObjective.Tutorial)
 			{
-				this.level.currentLevel.timerTutorial += UnityEngine.Time.unscaledDeltaTime;
+				this.level.currentLevel.timerTutorial += Time.unscaledDeltaTime;
 			}
 			if (this.goSpring == null)
 			{
@@ -84,11 +84,11 @@ public partial class Game : MonoBehaviour
 			}
 			if (!this.buttonParachute.enabled)
 			{
-				this.inventory.selectedChute.timerCooldown -= UnityEngine.Time.deltaTime;
+				this.inventory.selectedChute.timerCooldown -= Time.deltaTime;
 			}
 			if (!this.buttonRocket.enabled)
 			{
-				this.inventory.selectedRocket.timerCooldown -= UnityEngine.Time.deltaTime;
+				this.inventory.selectedRocket.timerCooldown -= Time.deltaTime;
 			}
 			if (this.goCharacter.transform.position.z - this.positionLastAwardedPoints.z > 1f)
 			{
@@ -99,7 +99,7 @@ public partial class Game : MonoBehaviour
 			this.textPlayingScore.text = string.Empty + this.score.points;
 			if ((this.stateVehicle & VehicleState.Crashed) == VehicleState.Crashed)
 			{
-				this.timerCrashed += UnityEngine.Time.deltaTime;
+				this.timerCrashed += Time.deltaTime;
 				if (this.timerCrashed > this.maxTimeBeforeConsideredCrashed)
 				{
 					this.TriggeredCrash();
@@ -165,18 +165,12 @@ public partial class Game : MonoBehaviour
 				{
 					if (this.inventory.selectedChute.timerCooldown < 0f)
 					{
-						bool state;
-						this.buttonParachute.image.enabled = (state = true);
-						this.buttonParachute.enabled = state;
-						this.buttonParachute.interactable = state;
+						this.buttonParachute.image.enabled = this.buttonParachute.enabled = this.buttonParachute.interactable = true;
 					}
 				}
 				else
 				{
-					bool state;
-					this.buttonParachute.image.enabled = (state = false);
-					this.buttonParachute.enabled = state;
-					this.buttonParachute.interactable = state;
+					this.buttonParachute.image.enabled = this.buttonParachute.enabled = this.buttonParachute.interactable = false;
 				}
 				if (this.inventory.selectedRocket.timerCooldown < 0f)
 				{
@@ -237,7 +231,7 @@ public partial class Game : MonoBehaviour
 	{
 		if (timerDelayedPlayHack > 0f)
 		{
-			timerDelayedPlayHack -= UnityEngine.Time.deltaTime;
+			timerDelayedPlayHack -= Time.deltaTime;
 			if (timerDelayedPlayHack < 0f)
 			{
 				this.ToggleVehicleAndPlayerPhysics(true);
@@ -266,7 +260,7 @@ public partial class Game : MonoBehaviour
                     timeLoadingWait = 0f;
                     isLoadingComplete = false;
                 }
-                timeLoadingWait += UnityEngine.Time.deltaTime;
+                timeLoadingWait += Time.deltaTime;
                 break;
             case GameState.Crashed:
                 if (shouldDropHat)
@@ -402,8 +396,8 @@ public partial class Game : MonoBehaviour
                                     {
                                         if (level.currentLevel.timerTutorial > 2f)
                                         {
-                                            UnityEngine.Time.timeScale = 0.3f;
-                                            UnityEngine.Time.fixedDeltaTime = Time.timeScale * .02f;
+                                            Time.timeScale = 0.3f;
+                                            Time.fixedDeltaTime = Time.timeScale * .02f;
                                             GUITweenHighlight("GUI/Playing/Canvas/ButtonSpring", 2f, 9, 0f);
                                             level.currentLevel.indexTutorialStep++;
                                             level.currentLevel.timerTutorial = 0f;
@@ -416,8 +410,8 @@ public partial class Game : MonoBehaviour
                                         if (level.currentLevel.isTutorialWaitingOnInput && level.currentLevel.timerTutorial > 5f)
                                         {
                                             level.currentLevel.timerTutorial = 0f;
-                                            UnityEngine.Time.timeScale = 1.34f;
-                                            UnityEngine.Time.fixedDeltaTime = Time.timeScale * .02f;
+                                            Time.timeScale = 1.34f;
+                                            Time.fixedDeltaTime = Time.timeScale * .02f;
                                             level.currentLevel.indexTutorialStep = 2;
                                             level.currentLevel.isTutorialWaitingOnInput = false;
                                         }
@@ -425,8 +419,8 @@ public partial class Game : MonoBehaviour
                                     }
                                 case 5:
                                     {
-                                        UnityEngine.Time.timeScale = 1.34f;
-                                        UnityEngine.Time.fixedDeltaTime = Time.timeScale * .02f;
+                                        Time.timeScale = 1.34f;
+                                        Time.fixedDeltaTime = Time.timeScale * .02f;
                                         level.currentLevel.timerTutorial = 0f;
                                         ShowQuickInfo("Good job!", Color.white, 46);
                                         level.currentLevel.indexTutorialStep++;
@@ -568,7 +562,7 @@ public partial class Game : MonoBehaviour
 		this.DetermineVehicleAndCharacterState();
 		if ((stateGameCurrent & GameState.InstantReplay) != GameState.InstantReplay)
 		{
-			this.cameraMan.Update(UnityEngine.Time.deltaTime);
+			this.cameraMan.Update(Time.deltaTime);
 		}
 
         if (particlesLevel != null)

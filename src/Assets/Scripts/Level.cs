@@ -109,7 +109,7 @@ public class Level
         dictLevels.Add("0-1", new LevelValue("Baby Flats", "Titlescreen", "Skybox5", "Stars", "DirectionalLight_1",
                                                  new string[] { "Tutorial1" }));
 
-        dictLevels.Add("Random", new LevelValue(string.Empty, "Titlescreen", "Skybox1", "Dandelions", "DirectionalLight_1", global::LevelValue.LevelTheme.Grass, 230485, 10));
+        dictLevels.Add("Random", new LevelValue(string.Empty, "Titlescreen", "Skybox1", "Dandelions", "DirectionalLight_1", LevelValue.LevelTheme.Grass, 230485, 10));
 
         dictLevels.Add("0-0", new LevelValue("Titlescreen", "Titlescreen", "Skybox1", "Flower1", "DirectionalLight_1",
                                                  new Vector3[]
