@@ -131,9 +131,9 @@ public class CameraManager
 			break;
 		case CameraNode.CameraNodeType.TargetLookAt:
 			{
-				Quaternion tR = Quaternion.LookRotation (node.targetLookAt.position + node.targetLookAtOffset - camera.transform.position);
+				Quaternion targetRotationQ = Quaternion.LookRotation (node.targetLookAt.position + node.targetLookAtOffset - camera.transform.position);
 
-				camera.transform.rotation = Quaternion.Slerp (camera.transform.rotation, tR, delta * node.speedLookAt);
+				camera.transform.rotation = Quaternion.Slerp (camera.transform.rotation, targetRotationQ, delta * node.speedLookAt);
 			}
 			break;
 		case CameraNode.CameraNodeType.TargetPositionAndLookAt:

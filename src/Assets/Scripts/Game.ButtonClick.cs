@@ -953,9 +953,9 @@ public partial class Game : MonoBehaviour
 			}
 			if (buttonName == "Next")
 			{
-				string percent = level.currentLevel.key.Substring(level.currentLevel.key.Length - 1);
+				string levelDigit = level.currentLevel.key.Substring(level.currentLevel.key.Length - 1);
 				int currentLevel;
-				int.TryParse(percent, out currentLevel);
+				int.TryParse(levelDigit, out currentLevel);
 				world = PlayerPrefs.GetInt("SelectedWorld");
 				currentLevel++;
 				if (currentLevel == 7)

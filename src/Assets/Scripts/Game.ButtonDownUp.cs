@@ -22,15 +22,15 @@ public partial class Game : MonoBehaviour
 				Camera.main.audio.PlayOneShot( audioButtonRestart );
 				if( stateGameCurrent == GameState.Playing || stateGameCurrent == GameState.FinishLine ) {
 					for( int i = 0; i < listSegmentRootCoins.Count; i++ ) {
-						var _component = listSegmentRootCoins[i].GetComponent<Coin>();
-						if( _component.GetLocation() == BaseItem.BaseItemLocation.player ) {
-							_component.doOnLevelReset();// coin was collected, so we don't want that in our restart transition
+						var coin = listSegmentRootCoins[i].GetComponent<Coin>();
+						if( coin.GetLocation() == BaseItem.BaseItemLocation.player ) {
+							coin.doOnLevelReset();// coin was collected, so we don't want that in our restart transition
 						}
 					}
 				}
 				flowCurrent.timeScale = 2;
-				foreach (AbstractTweenProperty _current in flowCurrent.allTweenProperties() ) {
-					_current.setEaseType( GoEaseType.SineIn );
+				foreach (AbstractTweenProperty property in flowCurrent.allTweenProperties() ) {
+					property.setEaseType( GoEaseType.SineIn );
 				}
 				flowCurrent.playBackwards();
 				flowCurrent.setOnCompleteHandler( (c) => {

@@ -215,15 +215,15 @@ public partial class Game : MonoBehaviour
         goVehicle.rigidbody.velocity = Vector3.ClampMagnitude(goVehicle.rigidbody.velocity, inventory.selectedWheels.wheelsMaxVelocity);
 
         // keep the vehicle on the ground (simulate downforce)
-        float velocityThreshold = goVehicle.rigidbody.velocity.magnitude / inventory.selectedWheels.wheelsMaxVelocity;
-        velocityThreshold = Mathfx.Hermite(0, 1, velocityThreshold);
+        float percentVelocity = goVehicle.rigidbody.velocity.magnitude / inventory.selectedWheels.wheelsMaxVelocity;
+        percentVelocity = Mathfx.Hermite(0, 1, percentVelocity);
 
-        goVehicle.rigidbody.AddForce(-Vector3.up * (defVehicle.constantForceOnGroundY * 0.75f) * velocityThreshold, ForceMode.Acceleration);
+        goVehicle.rigidbody.AddForce(-Vector3.up * (defVehicle.constantForceOnGroundY * 0.75f) * percentVelocity, ForceMode.Acceleration);
         goVehicle.rigidbody.centerOfMass = new Vector3(defVehicle.centerOfMass.x, 
-                                                        defVehicle.centerOfMass.y - ((defVehicle.centerOfMass.y * 0.75f) - (velocityThreshold * (defVehicle.centerOfMass.y * 0.75f))), 
+                                                        defVehicle.centerOfMass.y - ((defVehicle.centerOfMass.y * 0.75f) - (percentVelocity * (defVehicle.centerOfMass.y * 0.75f))), 
                                                         defVehicle.centerOfMass.z);
 
-        float gripAngle = Mathf.Clamp(1.0f - velocityThreshold, 0.1f, 1f);
+        float gripAngle = Mathf.Clamp(1.0f - percentVelocity, 0.1f, 1f);
 
         // apply steering
         WheelCollider wheelFrontLeft = colliderWheels[0];

@@ -36,7 +36,7 @@ public partial class Game : MonoBehaviour
         switch (e.type)
         {
         case Equipment.EquipmentType.Spring:
-            GoTweenFlow tween_flow_1;
+            GoTweenFlow flowSpring;
 
             this.score.countUseSpring++;
 
@@ -70,7 +70,7 @@ public partial class Game : MonoBehaviour
             }
             if (e.key == "Spring_4")
             {
-                GameObject goSpring_front_transform = getChildGameObject(this.goSpring, "Spring");
+                GameObject goSpringFront = getChildGameObject(this.goSpring, "Spring");
 
                 if (this.countSecondJump == 0)
                 {
@@ -82,14 +82,14 @@ public partial class Game : MonoBehaviour
                     Vector3 force = Vector3.up * e.forceSpring;
                     this.goVehicle.rigidbody.AddForce(force);
 
-                    goSpring_front_transform.transform.localScale = Vector3.zero;
+                    goSpringFront.transform.localScale = Vector3.zero;
 
-                    tween_flow_1 = new GoTweenFlow();
-                    tween_flow_1.insert(0.0f, new GoTween(this.goSpring.transform, 0.25f, new GoTweenConfig().vector3Prop("localScale", Vector3.one, false).setEaseType(GoEaseType.SineOut)));
-                    tween_flow_1.insert(0.0f, new GoTween(goSpring_front_transform.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.one, false).setEaseType(GoEaseType.SineOut)));
-                    tween_flow_1.insert(0.5f, new GoTween(goSpring_front_transform.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.zero, false).setEaseType(GoEaseType.SineOut)));
-                    tween_flow_1.autoRemoveOnComplete = true;
-                    tween_flow_1.playForward();
+                    flowSpring = new GoTweenFlow();
+                    flowSpring.insert(0.0f, new GoTween(this.goSpring.transform, 0.25f, new GoTweenConfig().vector3Prop("localScale", Vector3.one, false).setEaseType(GoEaseType.SineOut)));
+                    flowSpring.insert(0.0f, new GoTween(goSpringFront.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.one, false).setEaseType(GoEaseType.SineOut)));
+                    flowSpring.insert(0.5f, new GoTween(goSpringFront.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.zero, false).setEaseType(GoEaseType.SineOut)));
+                    flowSpring.autoRemoveOnComplete = true;
+                    flowSpring.playForward();
 
                     getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeRight").GetComponent<ParticleSystem>().enableEmission = false;
                     getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeLeft").GetComponent<ParticleSystem>().enableEmission = false;
@@ -113,17 +113,17 @@ public partial class Game : MonoBehaviour
                     getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeRight").GetComponent<ParticleSystem>().enableEmission = true;
                     getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeLeft").GetComponent<ParticleSystem>().enableEmission = true;
 
-                    tween_flow_1 = new GoTweenFlow();
-                    tween_flow_1.insert(0.0f, new GoTween(getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeRight").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
-                    tween_flow_1.insert(0.0f, new GoTween(getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeLeft").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
-                    tween_flow_1.insert(1.5f, new GoTween(this.goSpring.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.zero, false).setEaseType(GoEaseType.SineOut)));
+                    flowSpring = new GoTweenFlow();
+                    flowSpring.insert(0.0f, new GoTween(getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeRight").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
+                    flowSpring.insert(0.0f, new GoTween(getChildGameObject(this.goSpring, "ParticleSystemRocketSmokeLeft").GetComponent<ParticleSystem>(), 0.75f, new GoTweenConfig().boolProp("enableEmission", false)));
+                    flowSpring.insert(1.5f, new GoTween(this.goSpring.transform, 0.5f, new GoTweenConfig().vector3Prop("localScale", Vector3.zero, false).setEaseType(GoEaseType.SineOut)));
 
-                    tween_flow_1.setOnCompleteHandler(c =>
+                    flowSpring.setOnCompleteHandler(c =>
                                                       {
                         this.onTweenComplete("Spring_4", string.Empty);
                     });
-                    tween_flow_1.autoRemoveOnComplete = true;
-                    tween_flow_1.playForward();
+                    flowSpring.autoRemoveOnComplete = true;
+                    flowSpring.playForward();
                 }
                 this.countSecondJump++;
             }

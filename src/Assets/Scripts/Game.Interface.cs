@@ -451,19 +451,19 @@ public partial class Game : MonoBehaviour {
 				ss.pressedSprite = image.sprite;
 				button.spriteState = ss;
 	
-				var listOfActiveButtonsForThisWorld = 0;
+				var countActiveButtonsForThisWorld = 0;
 				goBuyTeaserButton.SetActive(false);
 				
 				if(selectedWorld == 1)
 				{
-					listOfActiveButtonsForThisWorld = 2;
+					countActiveButtonsForThisWorld = 2;
 				}
 
-				listOfActiveButtonsForThisWorld = 6;
+				countActiveButtonsForThisWorld = 6;
 				
 				for(countLevel = 0; countLevel < 6; countLevel++)
 				{
-					if(countLevel < listOfActiveButtonsForThisWorld)
+					if(countLevel < countActiveButtonsForThisWorld)
 					{
 						goLevelSelectButtons[countLevel].SetActive(true);
 

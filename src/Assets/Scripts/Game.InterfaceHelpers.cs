@@ -273,11 +273,11 @@ public partial class Game : MonoBehaviour {
 	private int GetTotalStars()
 	{
 		int s = 0;
-		for (int l=0; l<4;l++){
-			for (int w=0; w<6; w++){
-				for (int t=0; t<10;t++)
+		for (int worldIndex=0; worldIndex<4;worldIndex++){
+			for (int levelIndex=0; levelIndex<6; levelIndex++){
+				for (int starIndex=0; starIndex<10;starIndex++)
 				{
-					s += PlayerPrefs.GetInt("Star" + (l+1) +"-"+(w+1)+"-"+(t+1));
+					s += PlayerPrefs.GetInt("Star" + (worldIndex+1) +"-"+(levelIndex+1)+"-"+(starIndex+1));
 				}
 			}
 		}
@@ -531,14 +531,14 @@ public partial class Game : MonoBehaviour {
 	private void GUITweenVisibility(string objName, bool visible)
 	{
 		GameObject go = GameObject.Find(objName);
-		RectTransform goTween = null;
-		Image goTweenImage = null;
+		RectTransform rect = null;
+		Image image = null;
 		if (go!=null) {
-			goTween = go.GetComponent<RectTransform>();
-			goTweenImage = go.GetComponent<Image>();
-			if (goTween!=null) {
+			rect = go.GetComponent<RectTransform>();
+			image = go.GetComponent<Image>();
+			if (rect!=null) {
 				// play reveal tween again
-				GoTweenFlow tfr = new GoTweenFlow();
+				GoTweenFlow flowReveal = new GoTweenFlow();
 				Color c;
 				Vector3 s;
 				
@@ -551,12 +551,12 @@ public partial class Game : MonoBehaviour {
 					c = new Vector4(1,1,1,1f);
 				}
 				
-				tfr.insert(0f,new GoTween(goTween, 1f, new GoTweenConfig().vector3Prop("localScale", s).setEaseType(GoEaseType.BounceInOut)));
-				if (goTweenImage!=null) {
-					tfr.insert(0f,new GoTween(goTweenImage, 0.75f, new GoTweenConfig().colorProp("color",c).setEaseType(GoEaseType.SineInOut)));	
+				flowReveal.insert(0f,new GoTween(rect, 1f, new GoTweenConfig().vector3Prop("localScale", s).setEaseType(GoEaseType.BounceInOut)));
+				if (image!=null) {
+					flowReveal.insert(0f,new GoTween(image, 0.75f, new GoTweenConfig().colorProp("color",c).setEaseType(GoEaseType.SineInOut)));	
 				}
-		        tfr.autoRemoveOnComplete = true;
-		        tfr.playForward();	        
+		        flowReveal.autoRemoveOnComplete = true;
+		        flowReveal.playForward();	        
 			}
 		}
 	}

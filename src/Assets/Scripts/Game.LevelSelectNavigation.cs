@@ -15,84 +15,84 @@ public partial class Game : MonoBehaviour {
 		}
 		buttonMainUI.navigation = buttonMainUINav;
 
-		// Port world 0
-		Button buttonLevelWorld0 = goLevelSelectButtons[0].GetComponent<Button>();
-		Navigation buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
+		// Level slot 1
+		Button buttonLevelSlot = goLevelSelectButtons[0].GetComponent<Button>();
+		Navigation buttonLevelSlotNav = buttonLevelSlot.navigation;
 		if(worldIndex == 1) {
-			buttonLevelWorld0Nav.selectOnLeft = null;
-			buttonLevelWorld0Nav.selectOnUp = buttonMainUI.GetComponent<Button>();
+			buttonLevelSlotNav.selectOnLeft = null;
+			buttonLevelSlotNav.selectOnUp = buttonMainUI;
 		} else {
-			buttonLevelWorld0Nav.selectOnLeft = GameObject.Find("GUI/LevelSelect/Canvas/ButtonLeft").GetComponent<Button>();
-			buttonLevelWorld0Nav.selectOnUp = buttonMainUI.GetComponent<Button>();
+			buttonLevelSlotNav.selectOnLeft = GameObject.Find("GUI/LevelSelect/Canvas/ButtonLeft").GetComponent<Button>();
+			buttonLevelSlotNav.selectOnUp = buttonMainUI;
 		}
-		buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+		buttonLevelSlot.navigation = buttonLevelSlotNav;
 		
-		// Port world 2
-		Button buttonLevelWorld3 = goLevelSelectButtons[2].GetComponent<Button>();
-		Navigation buttonLevelWorld3Nav = buttonLevelWorld3.navigation;
+		// Level slot 3
+		Button buttonLevelSlot3 = goLevelSelectButtons[2].GetComponent<Button>();
+		Navigation buttonLevelSlot3Nav = buttonLevelSlot3.navigation;
 		if(worldIndex == 4) {
-			buttonLevelWorld3Nav.selectOnRight = null;
+			buttonLevelSlot3Nav.selectOnRight = null;
 		} else {
-			buttonLevelWorld3Nav.selectOnRight = GameObject.Find("GUI/LevelSelect/Canvas/ButtonRight").GetComponent<Button>();
+			buttonLevelSlot3Nav.selectOnRight = GameObject.Find("GUI/LevelSelect/Canvas/ButtonRight").GetComponent<Button>();
 		}
-		buttonLevelWorld3.navigation = buttonLevelWorld3Nav;
+		buttonLevelSlot3.navigation = buttonLevelSlot3Nav;
 
-		// Port world 1
+		// Level slot 2
 		if(!goLevelSelectButtons[1].GetComponent<Button>().interactable) {
-			buttonLevelWorld0 = goLevelSelectButtons[0].GetComponent<Button>();
-			buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
-			buttonLevelWorld0Nav.selectOnRight = null;
-			buttonLevelWorld0Nav.selectOnDown = null;
-			buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+			buttonLevelSlot = goLevelSelectButtons[0].GetComponent<Button>();
+			buttonLevelSlotNav = buttonLevelSlot.navigation;
+			buttonLevelSlotNav.selectOnRight = null;
+			buttonLevelSlotNav.selectOnDown = null;
+			buttonLevelSlot.navigation = buttonLevelSlotNav;
 		} 
 		else {
-			buttonLevelWorld0 = goLevelSelectButtons[0].GetComponent<Button>();
-			buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
-			buttonLevelWorld0Nav.selectOnRight = goLevelSelectButtons[1].GetComponent<Button>();
+			buttonLevelSlot = goLevelSelectButtons[0].GetComponent<Button>();
+			buttonLevelSlotNav = buttonLevelSlot.navigation;
+			buttonLevelSlotNav.selectOnRight = goLevelSelectButtons[1].GetComponent<Button>();
 			if(!goLevelSelectButtons[3].GetComponent<Button>().interactable) {
-				buttonLevelWorld0Nav.selectOnDown = null;
+				buttonLevelSlotNav.selectOnDown = null;
 			} else {
-				buttonLevelWorld0Nav.selectOnDown = goLevelSelectButtons[3].GetComponent<Button>();
+				buttonLevelSlotNav.selectOnDown = goLevelSelectButtons[3].GetComponent<Button>();
 			}
-			buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+			buttonLevelSlot.navigation = buttonLevelSlotNav;
 		}
 		
-		// Port world 2
+		// Level slot 3
 		if(!goLevelSelectButtons[2].GetComponent<Button>().interactable) {
-			buttonLevelWorld0 = goLevelSelectButtons[1].GetComponent<Button>();
-			buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
-			buttonLevelWorld0Nav.selectOnRight = null;
-			buttonLevelWorld0Nav.selectOnDown = null;
-			buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+			buttonLevelSlot = goLevelSelectButtons[1].GetComponent<Button>();
+			buttonLevelSlotNav = buttonLevelSlot.navigation;
+			buttonLevelSlotNav.selectOnRight = null;
+			buttonLevelSlotNav.selectOnDown = null;
+			buttonLevelSlot.navigation = buttonLevelSlotNav;
 		} 
 		else {
-			buttonLevelWorld0 = goLevelSelectButtons[1].GetComponent<Button>();
-			buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
-			buttonLevelWorld0Nav.selectOnRight = goLevelSelectButtons[2].GetComponent<Button>();
+			buttonLevelSlot = goLevelSelectButtons[1].GetComponent<Button>();
+			buttonLevelSlotNav = buttonLevelSlot.navigation;
+			buttonLevelSlotNav.selectOnRight = goLevelSelectButtons[2].GetComponent<Button>();
 			if(!goLevelSelectButtons[4].GetComponent<Button>().interactable) {
-				buttonLevelWorld0Nav.selectOnDown = null;
+				buttonLevelSlotNav.selectOnDown = null;
 			} else {
-				buttonLevelWorld0Nav.selectOnDown = goLevelSelectButtons[4].GetComponent<Button>();
+				buttonLevelSlotNav.selectOnDown = goLevelSelectButtons[4].GetComponent<Button>();
 			}
-			buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+			buttonLevelSlot.navigation = buttonLevelSlotNav;
 		}
 		
-		// Port world 3
+		// Level slot 4
 		if(!goLevelSelectButtons[3].GetComponent<Button>().interactable) {
-			buttonLevelWorld0 = goLevelSelectButtons[2].GetComponent<Button>();
-			buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
-			buttonLevelWorld0Nav.selectOnDown = null;
-			buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+			buttonLevelSlot = goLevelSelectButtons[2].GetComponent<Button>();
+			buttonLevelSlotNav = buttonLevelSlot.navigation;
+			buttonLevelSlotNav.selectOnDown = null;
+			buttonLevelSlot.navigation = buttonLevelSlotNav;
 		} 
 		else {
-			buttonLevelWorld0 = goLevelSelectButtons[2].GetComponent<Button>();
-			buttonLevelWorld0Nav = buttonLevelWorld0.navigation;
+			buttonLevelSlot = goLevelSelectButtons[2].GetComponent<Button>();
+			buttonLevelSlotNav = buttonLevelSlot.navigation;
 			if(!goLevelSelectButtons[5].GetComponent<Button>().interactable) {
-				buttonLevelWorld0Nav.selectOnDown = null;
+				buttonLevelSlotNav.selectOnDown = null;
 			} else {
-				buttonLevelWorld0Nav.selectOnDown = goLevelSelectButtons[5].GetComponent<Button>();
+				buttonLevelSlotNav.selectOnDown = goLevelSelectButtons[5].GetComponent<Button>();
 			}
-			buttonLevelWorld0.navigation = buttonLevelWorld0Nav;
+			buttonLevelSlot.navigation = buttonLevelSlotNav;
 		}
 	}
 }

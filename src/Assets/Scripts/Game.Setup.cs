@@ -232,12 +232,12 @@ public partial class Game : MonoBehaviour {
 		dictEquipmentStore = new Dictionary<string, EquipmentGUIValue>();
 		for(int slotNum = 0; slotNum < 12; slotNum++) {
 			string equipmentName = shuffleBag.Next();
-			string template = "";
+			string cardName = "";
 			if(slotNum < 9) {
-				template = "CoinCard0"+(slotNum+1);
+				cardName = "CoinCard0"+(slotNum+1);
 			}
 			else {
-				template = "CoinCard"+(slotNum+1);
+				cardName = "CoinCard"+(slotNum+1);
 			}
 			bool unlocked;
 			if(PlayerPrefs.GetInt(equipmentName) > 0) {
@@ -246,7 +246,7 @@ public partial class Game : MonoBehaviour {
 			else {
 				unlocked = false;
 			}
-			dictEquipmentStore.Add(template, new EquipmentGUIValue(equipmentName, unlocked));
+			dictEquipmentStore.Add(cardName, new EquipmentGUIValue(equipmentName, unlocked));
 		}
 		
 		// Initialise particle system.
@@ -525,14 +525,14 @@ public partial class Game : MonoBehaviour {
 				for(int k = 0; k < 4; k++) {
 					
 					GameObject goWheel = (GameObject)Instantiate(Resources.Load("Prefabs/Player/"+name));
-					GameObject goTrySub = getChildGameObject(goWheel, "Mesh");
+					GameObject goWheelMesh = getChildGameObject(goWheel, "Mesh");
 					goWheel.transform.parent = goVehicleWheels[k].transform;
 					Destroy(goWheel.GetComponent<Rigidbody>());
 					
 					goWheel.transform.localPosition = Vector3.zero;
 					goWheel.transform.localRotation = Quaternion.identity;
 					
-					goVehicleWheels[k] = goTrySub;
+					goVehicleWheels[k] = goWheelMesh;
 					colliderWheels[k] = getChildGameObject(goWheel, "WheelCollider").GetComponent<WheelCollider>();
 				}
 				break;

@@ -51,8 +51,8 @@ public partial class Game : MonoBehaviour
 			if (InputManager.ActiveDevice.LeftBumper.WasPressed && stateInterface == InterfaceState.Playing)
 			{
 				PointerEventData pointer = new PointerEventData(EventSystem.current);
-				GameObject buttonRestart = GameObject.Find("GUI/Playing/Canvas/ButtonBack");
-				ExecuteEvents.Execute<IPointerClickHandler>(buttonRestart, pointer, ExecuteEvents.pointerClickHandler);
+				GameObject buttonBack = GameObject.Find("GUI/Playing/Canvas/ButtonBack");
+				ExecuteEvents.Execute<IPointerClickHandler>(buttonBack, pointer, ExecuteEvents.pointerClickHandler);
 			}
 			break;
 		case InterfaceState.None:
