@@ -10,7 +10,7 @@ public partial class Game : MonoBehaviour
         float valLeftX = 0;
         float valLeftY = 0;
 
-        if (selectedInputInterface != 1)
+        if (selectedInputInterface != (int)InputInterface.FixedJoystickSlider)
             valueGasPedal = 0;
 
         float valueTriggers = 0;
@@ -19,7 +19,7 @@ public partial class Game : MonoBehaviour
         switch(selectedInputInterface)
         {
             // buttons!!!    
-            case 0:
+            case (int)InputInterface.AnchoredJoystickSlider:
                 float rawLeft = -sliderLeftThumb.value;
                 float rawRight = -sliderRightThumb.value;
 
@@ -30,55 +30,55 @@ public partial class Game : MonoBehaviour
                     if (rawLeft > 0 && rawRight > 0)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawLeft * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[3].transform.position);
+                                                                colliderWheels[REAR_LEFT].transform.position);
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawRight * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[2].transform.position);
+                                                                colliderWheels[REAR_RIGHT].transform.position);
                     }
                     else if (rawLeft < 0 && rawRight > 0)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawRight * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[2].transform.position);
+                                                                colliderWheels[REAR_RIGHT].transform.position);
                         goVehicle.rigidbody.AddTorque(goVehicle.transform.up * Mathf.Abs(rawLeft) * 20.0f * Time.fixedDeltaTime);
 
                     }
                     else if (rawRight < 0 && rawLeft > 0)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawLeft * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[3].transform.position);
+                                                                colliderWheels[REAR_LEFT].transform.position);
                         goVehicle.rigidbody.AddTorque(goVehicle.transform.up * Mathf.Abs(rawRight) * -20.0f * Time.fixedDeltaTime);
                     }
                     else if (rawRight < -0.1f && rawLeft < -0.1f)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(-goVehicle.transform.forward * Mathf.Abs(rawLeft) * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[3].transform.position);
+                                                                colliderWheels[REAR_LEFT].transform.position);
                         goVehicle.rigidbody.AddForceAtPosition(-goVehicle.transform.forward * Mathf.Abs(rawRight) * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[2].transform.position);
+                                                                colliderWheels[REAR_RIGHT].transform.position);
                     }
                     else if (rawRight < -0.1f)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawRight * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[1].transform.position);
+                                                                colliderWheels[FRONT_RIGHT].transform.position);
                     }
                     else if (rawLeft < -0.1f)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawLeft * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[0].transform.position);
+                                                                colliderWheels[FRONT_LEFT].transform.position);
                     }
                     else if (rawRight > 0.1f)
                     {
                         
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawRight * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                colliderWheels[2].transform.position);
+                                                                colliderWheels[REAR_RIGHT].transform.position);
                     }
                     else if (rawLeft > 0.1f)
                     {
                         goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * rawLeft * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels,
-                                                                    colliderWheels[3].transform.position);
+                                                                    colliderWheels[REAR_LEFT].transform.position);
                     }
 
                 }
             break;
-            case 1:
+            case (int)InputInterface.FixedJoystickSlider:
                 valLeftY = -sliderLeftThumb.value;
 
                 if (Mathf.Abs(valLeftY) < fInputDeadzone)
@@ -86,8 +86,8 @@ public partial class Game : MonoBehaviour
 
                 valLeftX = valLeftY;
 
-                goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGasPedal * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[3].transform.position);
-                goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGasPedal * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[2].transform.position);
+                goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGasPedal * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[REAR_LEFT].transform.position);
+                goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGasPedal * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[REAR_RIGHT].transform.position);
                 goVehicle.rigidbody.AddTorque(goVehicle.transform.up * -valLeftY * 20.0f * Time.fixedDeltaTime);
             
                 break;
@@ -202,8 +202,8 @@ public partial class Game : MonoBehaviour
         // force to go forward if there's input related to steering
         if (valLeftX != 0 || valueGasPedal != 0)
         {
-            goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGas * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[3].transform.position);
-            goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGas * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[2].transform.position);
+            goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGas * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[REAR_LEFT].transform.position);
+            goVehicle.rigidbody.AddForceAtPosition(goVehicle.transform.forward * valueGas * Time.fixedDeltaTime * inventory.selectedWheels.forceWheels, colliderWheels[REAR_RIGHT].transform.position);
             goVehicle.rigidbody.AddTorque(goVehicle.transform.up * -valLeftY * 20.0f * Time.fixedDeltaTime);
         }
 
@@ -226,9 +226,9 @@ public partial class Game : MonoBehaviour
         float gripAngle = Mathf.Clamp(1.0f - percentVelocity, 0.1f, 1f);
 
         // apply steering
-        WheelCollider wheelFrontLeft = colliderWheels[0];
+        WheelCollider wheelFrontLeft = colliderWheels[FRONT_LEFT];
         var wheelSteeringUpdate = -valLeftX * gripAngle * inventory.selectedWheels.wheelsMaxSteeringAngle;
-        colliderWheels[1].steerAngle = wheelSteeringUpdate;
+        colliderWheels[FRONT_RIGHT].steerAngle = wheelSteeringUpdate;
         wheelFrontLeft.steerAngle = wheelSteeringUpdate;
     }
 
@@ -262,7 +262,7 @@ public partial class Game : MonoBehaviour
             switch (selectedInputInterface)
             {
                 // buttons!!!
-                case 0:
+                case (int)InputInterface.AnchoredJoystickSlider:
                     float rawLeft = -sliderLeftThumb.value;
                     float rawRight = -sliderRightThumb.value;
 
@@ -282,7 +282,7 @@ public partial class Game : MonoBehaviour
                     }
                     
                     break;
-                case 1:
+                case (int)InputInterface.FixedJoystickSlider:
                     if (Mathf.Abs(sliderLeftThumb.value) > 0.05f)
                     {
                         rotationCorrectionsVehicle.x += sliderLeftThumb.value * 0.3f;

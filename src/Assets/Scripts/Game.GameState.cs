@@ -533,8 +533,8 @@ public partial class Game : MonoBehaviour {
 			}
 		}
 
-		if (colliderWheels[0].isGrounded == false && colliderWheels[1].isGrounded == false && 
-		    colliderWheels[2].isGrounded == false && colliderWheels[3].isGrounded == false)
+		if (colliderWheels[FRONT_LEFT].isGrounded == false && colliderWheels[FRONT_RIGHT].isGrounded == false && 
+		    colliderWheels[REAR_RIGHT].isGrounded == false && colliderWheels[REAR_LEFT].isGrounded == false)
 		{
 			//Vehicle is in the air, which is very different from jumping!
 			stateVehicle |= VehicleState.InFlight;

@@ -149,7 +149,7 @@ public partial class Game : MonoBehaviour {
 
 				switch(selectedInputInterface)
 				{
-					case 0:
+					case (int)InputInterface.AnchoredJoystickSlider:
 						dictInterface["Playing0"].SetActive(true);
 						sliderLeftThumb = getChildGameObject(dictInterface["Playing0"], "SliderLeft").GetComponent<Slider>();
 						sliderRightThumb = getChildGameObject(dictInterface["Playing0"], "SliderRight").GetComponent<Slider>();
@@ -164,7 +164,7 @@ public partial class Game : MonoBehaviour {
 						rect.anchoredPosition += vAnchoredIn_Right;
 						break;
 
-					case 1:
+					case (int)InputInterface.FixedJoystickSlider:
 						dictInterface["Playing1"].SetActive(true);
 						sliderLeftThumb = getChildGameObject(dictInterface["Playing1"], "SliderLeft").GetComponent<Slider>();
 						go = getChildGameObject(dictInterface["Playing1"], "SliderLeft");

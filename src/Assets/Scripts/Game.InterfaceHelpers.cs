@@ -429,7 +429,7 @@ public partial class Game : MonoBehaviour {
         tflowMessage.playForward();
 	}
 
-    public void QueueBottomMessage(string title, string message, Vector2 iconsize,string iconPath = "",float timeUntilAutoHide = 3f)
+    public void QueueBottomMessage(string title, string message, Vector2 iconsize,string iconPath = "",float timeUntilAutoHide = DefaultBottomPopupAutoHideTextTimeout)
 	{
         BottomMessageQueueItem item = new BottomMessageQueueItem();
         if (iconsize == Vector2.zero)
@@ -567,11 +567,11 @@ public partial class Game : MonoBehaviour {
         GameObject go;
         Button btn = null;
         switch (selectedInputInterface) { 
-            case 0:
+            case (int)InputInterface.AnchoredJoystickSlider:
                 sliderLeftThumb.interactable = false;
                 sliderRightThumb.interactable = false;
                 break;
-            case 1:
+            case (int)InputInterface.FixedJoystickSlider:
                 sliderLeftThumb.interactable = false;
                 go = getChildGameObject(dictInterface["Playing1"], "ButtonForward");
                 go.GetComponent<Button>().interactable = false;
@@ -628,11 +628,11 @@ public partial class Game : MonoBehaviour {
         GameObject go;
         switch (selectedInputInterface)
         {
-            case 0:
+            case (int)InputInterface.AnchoredJoystickSlider:
                 sliderLeftThumb.interactable = true;
                 sliderRightThumb.interactable = true;
                 break;
-            case 1:
+            case (int)InputInterface.FixedJoystickSlider:
                 sliderLeftThumb.interactable = true;
                 go = getChildGameObject(dictInterface["Playing1"], "ButtonForward");
                 go.GetComponent<Button>().interactable = true;

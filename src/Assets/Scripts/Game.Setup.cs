@@ -153,7 +153,7 @@ public partial class Game : MonoBehaviour {
 			PlayerPrefs.SetString("SelectedHero", "Hero_1");
 		}
 		if(!PlayerPrefs.HasKey("SelectedPlayInterface")) {
-			PlayerPrefs.SetInt("SelectedPlayInterface", 0);
+			PlayerPrefs.SetInt("SelectedPlayInterface", (int)InputInterface.AnchoredJoystickSlider);
 		}
 		selectedInputInterface = PlayerPrefs.GetInt("SelectedPlayInterface");
 		
@@ -513,14 +513,14 @@ public partial class Game : MonoBehaviour {
 				
 				inventory.selectedWheels = equipment;
 				
-				goVehicleWheels[0] = getChildGameObject(goVehicle, "WheelFrontLeft");
-				goVehicleWheels[1] = getChildGameObject(goVehicle, "WheelFrontRight");
-				goVehicleWheels[2] = getChildGameObject(goVehicle, "WheelRearRight");
-				goVehicleWheels[3] = getChildGameObject(goVehicle, "WheelRearLeft");
-				goVehicleWheels[0].transform.position += new Vector3(-equipment.wheelsAxleOffset, 0, 0);
-				goVehicleWheels[3].transform.position += new Vector3(-equipment.wheelsAxleOffset, 0, 0);
-				goVehicleWheels[2].transform.position += new Vector3(equipment.wheelsAxleOffset, 0, 0);
-				goVehicleWheels[1].transform.position += new Vector3(equipment.wheelsAxleOffset, 0, 0);
+				goVehicleWheels[FRONT_LEFT] = getChildGameObject(goVehicle, "WheelFrontLeft");
+				goVehicleWheels[FRONT_RIGHT] = getChildGameObject(goVehicle, "WheelFrontRight");
+				goVehicleWheels[REAR_RIGHT] = getChildGameObject(goVehicle, "WheelRearRight");
+				goVehicleWheels[REAR_LEFT] = getChildGameObject(goVehicle, "WheelRearLeft");
+				goVehicleWheels[FRONT_LEFT].transform.position += new Vector3(-equipment.wheelsAxleOffset, 0, 0);
+				goVehicleWheels[REAR_LEFT].transform.position += new Vector3(-equipment.wheelsAxleOffset, 0, 0);
+				goVehicleWheels[REAR_RIGHT].transform.position += new Vector3(equipment.wheelsAxleOffset, 0, 0);
+				goVehicleWheels[FRONT_RIGHT].transform.position += new Vector3(equipment.wheelsAxleOffset, 0, 0);
 				
 				for(int k = 0; k < 4; k++) {
 					
@@ -549,10 +549,10 @@ public partial class Game : MonoBehaviour {
 		goCharacter.rigidbody.isKinematic = !enabled;
 		goVehicle.rigidbody.detectCollisions = enabled;
 		goCharacter.rigidbody.detectCollisions = enabled;
-		colliderWheels[0].enabled = enabled;
-		colliderWheels[1].enabled = enabled;
-		colliderWheels[2].enabled = enabled;
-		colliderWheels[3].enabled = enabled;
+		colliderWheels[FRONT_LEFT].enabled = enabled;
+		colliderWheels[FRONT_RIGHT].enabled = enabled;
+		colliderWheels[REAR_RIGHT].enabled = enabled;
+		colliderWheels[REAR_LEFT].enabled = enabled;
 	}
 
 	private void DestroyVehicleAndPlayer() {

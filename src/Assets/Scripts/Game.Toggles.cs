@@ -140,7 +140,7 @@ public partial class Game : MonoBehaviour
 
             goTemp = GameObject.Find("GUI/Equipment/Canvas/Settings/ControlTypeText");
             text = goTemp.GetComponent<Text>();
-            if ( selectedInputInterface == 0 )
+            if ( selectedInputInterface == (int)InputInterface.AnchoredJoystickSlider )
             {
                 text.text = "Precision";
             }

@@ -362,8 +362,8 @@ public partial class Game : MonoBehaviour
                                     {
                                         if (this.level.currentLevel.timerTutorial < 2f)
                                         {
-                                            this.goVehicle.rigidbody.AddForceAtPosition(this.goVehicle.transform.forward * 0.05f * Time.fixedDeltaTime * this.inventory.selectedWheels.forceWheels, this.colliderWheels[3].transform.position);
-                                            this.goVehicle.rigidbody.AddForceAtPosition(this.goVehicle.transform.forward * 0.05f * Time.fixedDeltaTime * this.inventory.selectedWheels.forceWheels, this.colliderWheels[2].transform.position);
+                                            this.goVehicle.rigidbody.AddForceAtPosition(this.goVehicle.transform.forward * 0.05f * Time.fixedDeltaTime * this.inventory.selectedWheels.forceWheels, this.colliderWheels[REAR_LEFT].transform.position);
+                                            this.goVehicle.rigidbody.AddForceAtPosition(this.goVehicle.transform.forward * 0.05f * Time.fixedDeltaTime * this.inventory.selectedWheels.forceWheels, this.colliderWheels[REAR_RIGHT].transform.position);
                                             if (this.defVehicle.constantForceOnGroundY != 0f)
                                             {
                                                 this.goVehicle.rigidbody.AddForce(-Vector3.up * this.defVehicle.constantForceOnGroundY, ForceMode.Acceleration);

@@ -25,8 +25,8 @@ public partial class Game : MonoBehaviour {
 			if (LanvoTia.PlayerPrefs.HasKey ("SelectedPlayInterface") == true) {
 				selectedInputInterface = LanvoTia.PlayerPrefs.GetInt ("SelectedPlayInterface");
 			} else {
-				selectedInputInterface = 0;
-				LanvoTia.PlayerPrefs.SetInt ("SelectedPlayInterface", 0);
+				selectedInputInterface = (int)InputInterface.AnchoredJoystickSlider;
+				LanvoTia.PlayerPrefs.SetInt ("SelectedPlayInterface", (int)InputInterface.AnchoredJoystickSlider);
 			}
 		}
 	}
