@@ -6,7 +6,7 @@ using PlayerPrefs = LanvoTia.PlayerPrefs;
 public class AchievementsTests {
 
 	public AchievementsTests() {
-		Application.persistentDataPath = Jobs.NewSaveFolder();
+		Application.persistentDataPath = Session.NewSaveFolder();
 	}
 
 	[Fact]

@@ -8,7 +8,7 @@ using PlayerPrefs = LanvoTia.PlayerPrefs;
 public class SaveStoreTests {
 
 	static string FreshFolder() {
-		string dir = Jobs.NewSaveFolder();
+		string dir = Session.NewSaveFolder();
 		Application.persistentDataPath = dir;
 		return dir;
 	}

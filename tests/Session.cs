@@ -3,11 +3,11 @@ using System.IO;
 using Xunit;
 
 // Runs the game as the example joins it: a fresh save folder, the placeholder scene, typed commands.
-public static class Jobs
+public static class Session
 {
 	public static string NewSaveFolder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "jobs-" + Guid.NewGuid().ToString("N"));
+		string dir = Path.Combine(Path.GetTempPath(), "save-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		return dir;
 	}

@@ -3,14 +3,14 @@ using UnityEngine;
 using Xunit;
 using PlayerPrefs = LanvoTia.PlayerPrefs;
 
-public class StartJobTests
+public class StartTests
 {
 	[Fact]
 	public void FirstRunShowsTheTitleScreenWithAFreshSave()
 	{
-		Game game = Jobs.Start();
+		Game game = Session.Start();
 		Assert.Equal(Game.GameState.TitleScreen, game.stateGameCurrent);
-		Assert.Contains("GUI: Titlescreen", Jobs.Do("show"));
+		Assert.Contains("GUI: Titlescreen", Session.Do("show"));
 		Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("StatsCountPlays"));
 	}
@@ -18,28 +18,28 @@ public class StartJobTests
 	[Fact]
 	public void DamagedSaveIsReportedOnTheTitleScreen()
 	{
-		string dir = Jobs.NewSaveFolder();
+		string dir = Session.NewSaveFolder();
 		File.WriteAllText(Path.Combine(dir, PlayerPrefs.fileName), "LanvoTiaPrefs1 aes\nnot a save");
-		Jobs.Start(dir);
-		Assert.Contains("Saved game was corrupt, had to recreate.", Jobs.Do("show"));
+		Session.Start(dir);
+		Assert.Contains("Saved game was corrupt, had to recreate.", Session.Do("show"));
 	}
 
 	[Fact]
 	public void SaveCarriesOverToTheNextRun()
 	{
-		string dir = Jobs.NewSaveFolder();
-		Jobs.Start(dir);
-		Jobs.Do("wait 5");
+		string dir = Session.NewSaveFolder();
+		Session.Start(dir);
+		Session.Do("wait 5");
 		Assert.DoesNotContain("StatsCountPlays", File.ReadAllText(Path.Combine(dir, PlayerPrefs.fileName)));
-		Jobs.Start(dir);
+		Session.Start(dir);
 		Assert.Equal(2, PlayerPrefs.GetInt("StatsCountPlays"));
-		Assert.DoesNotContain("corrupt", Jobs.Do("show"));
+		Assert.DoesNotContain("corrupt", Session.Do("show"));
 	}
 
 	[Fact]
 	public void LoadingAStarsLevelPlacesItsStarsAndRemembersIt()
 	{
-		Game game = Jobs.Start();
+		Game game = Session.Start();
 		game.LoadLevel("1-1");
 		Assert.Equal("1-1", game.level.currentLevel.key);
 		Assert.Equal("1-1", PlayerPrefs.GetString("LastLevelLoaded"));

@@ -3,19 +3,19 @@ using UnityEngine;
 using Xunit;
 using PlayerPrefs = LanvoTia.PlayerPrefs;
 
-// Jobs 4-8, 14, 15: playing a level, as a player and the physics engine would, through the example.
-public class PlayingJobsTests
+// Playing a level, as a player and the physics engine would, through the example.
+public class PlayingTests
 {
 	// Title -> Play -> level slot 1 (1-1); the tour runs on until the camera follows the rider.
 	static Game Play(params string[] prefs)
 	{
-		Game game = Jobs.Start();
+		Game game = Session.Start();
 		for (int i = 0; i + 1 < prefs.Length; i += 2) {
 			int n;
 			if (int.TryParse(prefs[i + 1], out n)) PlayerPrefs.SetInt(prefs[i], n);
 			else PlayerPrefs.SetString(prefs[i], prefs[i + 1]);
 		}
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 14");
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 14");
 		Assert.Equal(Game.GameState.Playing, game.stateGameCurrent);
 		return game;
 	}
@@ -34,7 +34,7 @@ public class PlayingJobsTests
 	{
 		Stop();
 		float z = Scene.game.goVehicle.transform.position.z;
-		Jobs.Do(commands);
+		Session.Do(commands);
 		return Scene.game.goVehicle.transform.position.z - z;
 	}
 
@@ -42,29 +42,29 @@ public class PlayingJobsTests
 	static string Until(System.Func<bool> done, float seconds = 20f)
 	{
 		string o = "";
-		for (int i = 0; i < seconds * 10 && !done(); i++) o += Jobs.Do("wait 0.1", "show");
+		for (int i = 0; i < seconds * 10 && !done(); i++) o += Session.Do("wait 0.1", "show");
 		Assert.True(done());
 		return o;
 	}
 
 	static string Finish(int waitBeforeTarget = -1)
 	{
-		string o = Jobs.Do("trigger Finish Hero_1");
-		if (waitBeforeTarget >= 0) o += Jobs.Do("wait " + waitBeforeTarget, "trigger TargetCollider_Red_Off Hero_1");
-		return o + Jobs.Do("wait 8", "show");
+		string o = Session.Do("trigger Finish Hero_1");
+		if (waitBeforeTarget >= 0) o += Session.Do("wait " + waitBeforeTarget, "trigger TargetCollider_Red_Off Hero_1");
+		return o + Session.Do("wait 8", "show");
 	}
 
-	// ---- Job 4: a stars level.
+	// ---- A stars level.
 
 	[Fact]
 	public void StarTourIsSkippedByAKeyWithABoost()
 	{
-		Game game = Jobs.Start();
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 5");
-		Assert.Contains("star group: 0", Jobs.Do("show"));
+		Game game = Session.Start();
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 5");
+		Assert.Contains("star group: 0", Session.Do("show"));
 		Assert.True(Scene.game.goStars.Take(3).All(s => s.activeSelf) && !Scene.game.goStars.Skip(3).Any(s => s.activeSelf));
 		Assert.Equal(0f, Vehicle.velocity.magnitude);
-		Jobs.Do("key space down", "frames 2", "key space up");
+		Session.Do("key space down", "frames 2", "key space up");
 		Assert.True(Vehicle.velocity.z > 1f);
 	}
 
@@ -72,12 +72,12 @@ public class PlayingJobsTests
 	public void StarsAndCoinsArePickedUpAndDistanceScores()
 	{
 		Game game = Play();
-		string shown = Jobs.Do("goto GoldStar2", "wait 1", "goto Coin1", "wait 1", "show");
+		string shown = Session.Do("goto GoldStar2", "wait 1", "goto Coin1", "wait 1", "show");
 		Assert.Contains("stars this round: -*-", shown);
 		Assert.Contains("coins this round: 1", shown);
 		Assert.Contains("GUI/Playing/Canvas/TextCoins: 0 + 1", shown);
 		Assert.True(game.score.points > 0);
-		Assert.Contains("TextScore: " + game.score.points, Jobs.Do("show"));
+		Assert.Contains("TextScore: " + game.score.points, Session.Do("show"));
 	}
 
 	[Fact]
@@ -101,14 +101,14 @@ public class PlayingJobsTests
 		float[] sideways = new[] { "LeftArrow", "RightArrow" }.Select((key, i) => {
 			Stop();
 			float x = Scene.game.goVehicle.transform.position.x;
-			Jobs.Do("key w down", "key " + key + " down", "wait 2");
+			Session.Do("key w down", "key " + key + " down", "wait 2");
 			yaw[i] = Vehicle.angularVelocity.y;
-			Jobs.Do("key " + key + " up", "key w up");
+			Session.Do("key " + key + " up", "key w up");
 			return Scene.game.goVehicle.transform.position.x - x;
 		}).ToArray();
 		Assert.True(sideways[0] < -1f && sideways[1] > 1f);
 		Assert.True(yaw[0] < 0f && yaw[1] > 0f, yaw[0] + " " + yaw[1]);
-		Jobs.Do("wait 15");
+		Session.Do("wait 15");
 		Assert.Equal(0f, Vehicle.velocity.magnitude);
 	}
 
@@ -116,16 +116,16 @@ public class PlayingJobsTests
 	public void BasicStyleDrivesWithTheForwardButton()
 	{
 		// The style is read at start: chosen in one run, played in the next.
-		string dir = Jobs.NewSaveFolder();
-		Jobs.Start(dir);
+		string dir = Session.NewSaveFolder();
+		Session.Start(dir);
 		PlayerPrefs.SetInt("SelectedPlayInterface", 1);
 		PlayerPrefs.Flush();
-		Jobs.Start(dir);
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 14");
+		Session.Start(dir);
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 14");
 		Assert.True(Forward("press GUI/Playing/TheMilo/ButtonForward", "wait 1") > 5f);
 		Assert.True(Forward("release GUI/Playing/TheMilo/ButtonForward", "wait 1") < 5f);
 		Stop();
-		Jobs.Do("press GUI/Playing/TheMilo/ButtonForward", "slider GUI/Playing/TheMilo/SliderLeft -1", "wait 1");
+		Session.Do("press GUI/Playing/TheMilo/ButtonForward", "slider GUI/Playing/TheMilo/SliderLeft -1", "wait 1");
 		Assert.True(Vehicle.angularVelocity.y < -0.001f, "yaws left with the wheels: " + Vehicle.angularVelocity.y);
 	}
 
@@ -134,19 +134,19 @@ public class PlayingJobsTests
 	{
 		Game game = Play("SelectedParachute", "Parachute_4", "Parachute_4", "1");
 		Stop();
-		Jobs.Do("press GUI/Playing/Canvas/ButtonSpring", "wait 0.2");
+		Session.Do("press GUI/Playing/Canvas/ButtonSpring", "wait 0.2");
 		Assert.True(Vehicle.velocity.y > 0f);
 		Assert.Equal(1, game.score.countUseSpring);
-		Jobs.Do("grounded off", "wait 0.5", "press GUI/Playing/Canvas/ButtonParachute", "wait 0.2");
-		Assert.Contains("time scale: 0.3", Jobs.Do("show"));
+		Session.Do("grounded off", "wait 0.5", "press GUI/Playing/Canvas/ButtonParachute", "wait 0.2");
+		Assert.Contains("time scale: 0.3", Session.Do("show"));
 		// Steering under the parachute tilts the vehicle the same way from the keys and the stick.
 		float[] tilt = new[] { "key d down", "pad LeftStickX 1" }.Select(steer => {
 			Stop();
-			Jobs.Do(steer, "wait 0.5", steer.Replace("down", "up").Replace(" 1", " 0"));
+			Session.Do(steer, "wait 0.5", steer.Replace("down", "up").Replace(" 1", " 0"));
 			return Scene.game.goVehicle.transform.forward.y;
 		}).ToArray();
 		Assert.True(tilt[0] < 0f && tilt[1] < 0f, tilt[0] + " " + tilt[1]);
-		Jobs.Do("release GUI/Playing/Canvas/ButtonParachute", "wait 0.2");
+		Session.Do("release GUI/Playing/Canvas/ButtonParachute", "wait 0.2");
 		Assert.Equal(1.34f, Time.timeScale);
 		Assert.Equal(1, game.score.countUseParachute);
 	}
@@ -155,7 +155,7 @@ public class PlayingJobsTests
 	public void RocketHasThreeChargesThenItsButtonGoes()
 	{
 		Game game = Play();
-		for (int i = 0; i < 3; i++) Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 3");
+		for (int i = 0; i < 3; i++) Session.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 3");
 		Assert.Equal(3, game.score.countUseRocket);
 		Assert.Contains("not found or not active", Program.Do("press GUI/Playing/Canvas/ButtonRocket"));
 	}
@@ -164,10 +164,10 @@ public class PlayingJobsTests
 	public void Rocket4CostsTwoBankedCoinsAndNeedsThem()
 	{
 		Game game = Play("SelectedRocket", "Rocket_4", "Rocket_4", "1", "Coins", "3");
-		Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 3");
+		Session.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 3");
 		Assert.Equal(1, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal(1, game.score.countUseRocket);
-		Assert.Contains("Need coins", Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "frames 1", "show"));
+		Assert.Contains("Need coins", Session.Do("press GUI/Playing/Canvas/ButtonRocket", "frames 1", "show"));
 		Assert.Equal(1, game.score.countUseRocket);
 	}
 
@@ -178,12 +178,12 @@ public class PlayingJobsTests
 		Game game = Play();
 		Stop();
 		long points = game.score.points;
-		Jobs.Do("grounded off", "frames 3");
+		Session.Do("grounded off", "frames 3");
 		float step = Time.fixedDeltaTime;
 		Vehicle.angularVelocity = new Vector3(Mathf.Deg2Rad * 500f / (30 * step), 0, 0);	// ~500 degrees over 30 fixed steps
-		Jobs.Do("wait 0.75");
+		Session.Do("wait 0.75");
 		Stop();
-		string shown = Jobs.Do("grounded on", "frames 3", "show");
+		string shown = Session.Do("grounded on", "frames 3", "show");
 		Assert.Equal(2, game.score.countFlips);
 		Assert.Equal(1, game.score.countJumps);
 		Assert.Contains("coins this round: 2", shown);
@@ -195,22 +195,22 @@ public class PlayingJobsTests
 	public void TimeRunsOutAfterSixtySeconds()
 	{
 		Game game = Play();
-		Jobs.Do("wait 45");
+		Session.Do("wait 45");
 		Assert.Contains("Times up!", Until(() => game.stateGameCurrent == Game.GameState.Crashed));
 		Assert.Equal(1, PlayerPrefs.GetInt("CountCrashes1-1"));
 	}
 
-	// ---- Job 5: the finish.
+	// ---- The finish.
 
 	[Fact]
 	public void FinishSavesStarsScoreTimeAndTheBullseyePays()
 	{
 		Game game = Play();
-		Jobs.Do("goto GoldStar1", "wait 1", "goto GoldStar2", "wait 1", "goto GoldStar3", "wait 1");
-		string shown = Jobs.Do("trigger Finish Hero_1", "wait 2", "show");
+		Session.Do("goto GoldStar1", "wait 1", "goto GoldStar2", "wait 1", "goto GoldStar3", "wait 1");
+		string shown = Session.Do("trigger Finish Hero_1", "wait 2", "show");
 		Assert.Contains("state: FinishLine  interface: FinishLine", shown);
 		Assert.Contains("TextItemTitle: <color=orange>Achievement</color>", shown);
-		Jobs.Do("trigger TargetCollider_Red_Off Hero_1", "wait 2");
+		Session.Do("trigger TargetCollider_Red_Off Hero_1", "wait 2");
 		Assert.Contains("ButtonStarBank/StarCount: 3", shown);
 		Assert.Contains("BestScore: NEW Best Score!", shown);
 		Assert.Contains("ButtonStarBank/LevelName: 1-1 Flatland", shown);
@@ -220,7 +220,7 @@ public class PlayingJobsTests
 		Assert.Equal(1, PlayerPrefs.GetInt("FinishCount1-1"));
 		Assert.Equal(50, game.score.countCoinsThisRound);
 		Assert.True(game.finishTargetsOn[0].activeSelf);
-		Jobs.Do("click GUI/Finished/Canvas/ButtonHome", "wait 3");
+		Session.Do("click GUI/Finished/Canvas/ButtonHome", "wait 3");
 		Assert.Equal(Game.GameState.TitleScreen, game.stateGameCurrent);
 	}
 
@@ -230,7 +230,7 @@ public class PlayingJobsTests
 		Game game = Play("Star1-1-1", "1", "Star1-1-2", "1", "Star1-1-3", "1");
 		Assert.Equal(1, game.score.starGroupOnPlay);
 		Assert.False(game.goStars[0].activeSelf);
-		Jobs.Do("goto RedStar2", "wait 1");
+		Session.Do("goto RedStar2", "wait 1");
 		Finish();
 		Assert.Equal(new[] { 1, 1, 1, 0, 1, 0 }, Enumerable.Range(1, 6).Select(i => PlayerPrefs.GetInt("Star1-1-" + i)));
 	}
@@ -246,7 +246,7 @@ public class PlayingJobsTests
 		Assert.True(game.goGrandStar.activeSelf);
 		Finish(2);
 		Assert.Equal(1, PlayerPrefs.GetInt("Star1-1-10"));
-		Jobs.Do("click GUI/Finished/Canvas/ButtonReplay", "wait 14");
+		Session.Do("click GUI/Finished/Canvas/ButtonReplay", "wait 14");
 		Assert.Equal(4, game.score.starGroupOnPlay);
 	}
 
@@ -255,34 +255,34 @@ public class PlayingJobsTests
 	{
 		Game game = Play();
 		Assert.Contains("ButtonNextLevel/Text: 1", Finish());
-		Jobs.Do("click GUI/Finished/Canvas/ButtonNextLevel", "wait 3");
+		Session.Do("click GUI/Finished/Canvas/ButtonNextLevel", "wait 3");
 		Assert.Equal(Game.GameState.FinishLine, game.stateGameCurrent);
-		Jobs.Do("click GUI/Finished/Canvas/ButtonReplay", "wait 14", "goto GoldStar1", "wait 1");
+		Session.Do("click GUI/Finished/Canvas/ButtonReplay", "wait 14", "goto GoldStar1", "wait 1");
 		Assert.DoesNotContain("ButtonNextLevel/Text", Finish());
-		Jobs.Do("click GUI/Finished/Canvas/ButtonNextLevel", "wait 14");
+		Session.Do("click GUI/Finished/Canvas/ButtonNextLevel", "wait 14");
 		Assert.Equal("1-2", game.level.currentLevel.key);
 		Assert.Equal(Game.GameState.Playing, game.stateGameCurrent);
 	}
 
-	// ---- Job 6: a crash.
+	// ---- A crash.
 
 	[Fact]
 	public void CrashDropsTheRoundsCoinsAndIsCounted()
 	{
 		Game game = Play();
-		Jobs.Do("goto Coin1", "wait 1", "goto Coin2", "wait 1");
+		Session.Do("goto Coin1", "wait 1", "goto Coin2", "wait 1");
 		Assert.Equal(2, game.score.countCoinsThisRound);
-		string shown = Jobs.Do("break-joint", "wait 3", "show");
+		string shown = Session.Do("break-joint", "wait 3", "show");
 		Assert.Contains("state: Crashed  interface: Crashed", shown);
 		Assert.Contains("2 Coins Dropped", shown);
 		Assert.Equal(0, game.score.countCoinsThisRound);
 		Assert.Equal(0, PlayerPrefs.GetInt("Coins"));
 		Assert.Equal(1, PlayerPrefs.GetInt("CountCrashes1-1"));
-		Jobs.Do("wait 3");
+		Session.Do("wait 3");
 		Assert.All(game.listSegmentRootCoins, c => Assert.Equal(BaseItem.BaseItemLocation.world, c.GetComponent<Coin>().GetLocation()));
-		Jobs.Do("click GUI/Crashed/Canvas/ButtonReplay", "wait 3");
+		Session.Do("click GUI/Crashed/Canvas/ButtonReplay", "wait 3");
 		Assert.Equal(Game.GameState.Playing, game.stateGameCurrent);
-		Jobs.Do("break-joint", "wait 3", "click GUI/Crashed/Canvas/ButtonLevelSelect", "wait 3");
+		Session.Do("break-joint", "wait 3", "click GUI/Crashed/Canvas/ButtonLevelSelect", "wait 3");
 		Assert.Equal(Game.GameState.LevelSelect, game.stateGameCurrent);
 	}
 
@@ -291,32 +291,32 @@ public class PlayingJobsTests
 	public void Spring3JumpDownUpsideDownIsACrashOnceStoppedAndTheCrownFalls()
 	{
 		Game game = Play("SelectedSpring", "Spring_3", "SelectedHat", "Crown");
-		Jobs.Do("press GUI/Playing/Canvas/ButtonSpring", "grounded off", "wait 3");
+		Session.Do("press GUI/Playing/Canvas/ButtonSpring", "grounded off", "wait 3");
 		Assert.Equal(Game.GameState.Playing, game.stateGameCurrent);
-		Jobs.Do("wait 5");
+		Session.Do("wait 5");
 		Assert.Equal(Game.GameState.Crashed, game.stateGameCurrent);
 		GameObject crown = GameObject.Find("Crown(Clone)");
 		Assert.NotNull(crown.GetComponent<Rigidbody>());
 		Assert.Null(crown.transform.parent);
 	}
 
-	// ---- Job 7: the tutorial.
+	// ---- The tutorial.
 
 	[Fact]
 	public void TutorialStepsThroughSpringRocketAndParachuteToTheTitle()
 	{
-		Game game = Jobs.Start();
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 14");
+		Game game = Session.Start();
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 14");
 		Assert.Equal("0-1", game.level.currentLevel.key);
 		Assert.Equal(4, game.level.currentLevel.indexTutorialStep);
-		Assert.Contains("time scale: 0.3", Jobs.Do("show"));
-		Jobs.Do("press GUI/Playing/Canvas/ButtonSpring", "wait 6");
+		Assert.Contains("time scale: 0.3", Session.Do("show"));
+		Session.Do("press GUI/Playing/Canvas/ButtonSpring", "wait 6");
 		Assert.Equal(8, game.level.currentLevel.indexTutorialStep);
-		Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2", "grounded off", "wait 1");
+		Session.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2", "grounded off", "wait 1");
 		Assert.Equal(12, game.level.currentLevel.indexTutorialStep);
-		Jobs.Do("press GUI/Playing/Canvas/ButtonParachute", "wait 0.5", "release GUI/Playing/Canvas/ButtonParachute", "grounded on", "wait 1");
-		Assert.Contains("You learn quick!", Jobs.Do("show"));
-		Jobs.Do("trigger Finish Hero_1", "wait 11");
+		Session.Do("press GUI/Playing/Canvas/ButtonParachute", "wait 0.5", "release GUI/Playing/Canvas/ButtonParachute", "grounded on", "wait 1");
+		Assert.Contains("You learn quick!", Session.Do("show"));
+		Session.Do("trigger Finish Hero_1", "wait 11");
 		Assert.Equal(Game.GameState.TitleScreen, game.stateGameCurrent);
 		Assert.Equal(16, game.level.currentLevel.indexTutorialStep);
 	}
@@ -324,41 +324,41 @@ public class PlayingJobsTests
 	[Fact]
 	public void TutorialRetriesAfterACrashOrALandingWithoutTheParachute()
 	{
-		Game game = Jobs.Start();
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 8");
+		Game game = Session.Start();
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 8");
 		float z = game.goVehicle.transform.position.z;
-		Jobs.Do("break-joint", "wait 4");
+		Session.Do("break-joint", "wait 4");
 		Assert.Equal(Game.GameState.Playing, game.stateGameCurrent);
 		Assert.True(game.goVehicle.transform.position.z < z);
 		Assert.Equal(Game.CharacterState.Attached, game.stateCharacter);
 		Until(() => game.level.currentLevel.indexTutorialStep == 4);
-		Jobs.Do("press GUI/Playing/Canvas/ButtonSpring");
+		Session.Do("press GUI/Playing/Canvas/ButtonSpring");
 		Until(() => game.level.currentLevel.indexTutorialStep == 8);
-		Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2", "grounded off", "wait 1");
+		Session.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2", "grounded off", "wait 1");
 		Assert.Equal(12, game.level.currentLevel.indexTutorialStep);
-		Jobs.Do("grounded on", "frames 3");
+		Session.Do("grounded on", "frames 3");
 		Until(() => game.level.currentLevel.indexTutorialStep < 4);
 	}
 
 	[Fact]
 	public void TutorialBackReachesTheTitleOnceTheRocketsAreSpent()
 	{
-		Game game = Jobs.Start();
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 14");
-		for (int i = 0; i < 3; i++) Jobs.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2");
+		Game game = Session.Start();
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonHelp", "wait 14");
+		for (int i = 0; i < 3; i++) Session.Do("press GUI/Playing/Canvas/ButtonRocket", "wait 2");
 		Assert.Contains("not found or not active", Program.Do("press GUI/Playing/Canvas/ButtonRocket"));
-		Jobs.Do("click GUI/Playing/Canvas/ButtonBack", "wait 3");
+		Session.Do("click GUI/Playing/Canvas/ButtonBack", "wait 3");
 		Assert.Equal(Game.GameState.TitleScreen, game.stateGameCurrent);
 	}
 
-	// ---- Job 8: the generated level.
+	// ---- The generated level.
 
 	// Level.cs places the scenery where a ray cast down meets its segment's ground.
 	[Fact]
 	public void GeneratedLevelsSceneryLiesOnItsSegments()
 	{
-		Game game = Jobs.Start();
-		Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonGenerateLevel", "wait 8");
+		Game game = Session.Start();
+		Session.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonGenerateLevel", "wait 8");
 		var scenery = game.segmentInstances.SelectMany(segment => segment.transform.Cast<Transform>()
 			.Where(t => t.name.EndsWith("(Clone)")).Select(t => new { t.position, local = segment.transform.InverseTransformPoint(t.position), cave = segment.name.Contains("Cave") })).ToList();
 		Assert.True(scenery.Count > 100);
@@ -370,41 +370,41 @@ public class PlayingJobsTests
 	[Fact]
 	public void GeneratedLevelLoadsPlaysAndFinishes()
 	{
-		Game game = Jobs.Start();
-		string shown = Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonGenerateLevel", "wait 8", "show");
+		Game game = Session.Start();
+		string shown = Session.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 2", "click GUI/LevelSelect/Canvas/ButtonGenerateLevel", "wait 8", "show");
 		Assert.Contains("state: Playing  interface: Playing  level: Random", shown);
 		Assert.True(game.segmentInstances.Length > 2);
 		Assert.EndsWith("Segment_Finish(Clone)", game.segmentInstances.Last().name);
-		Assert.Contains("FinishLine", Jobs.Do("goto Finish", "trigger Finish Hero_1", "wait 3", "show"));
+		Assert.Contains("FinishLine", Session.Do("goto Finish", "trigger Finish Hero_1", "wait 3", "show"));
 	}
 
-	// ---- Job 14: music.
+	// ---- Music.
 
 	[Fact]
 	public void MusicFollowsTheGameState()
 	{
-		Jobs.Start();
-		Assert.Contains("music: Titlescreen 0.35", Jobs.Do("wait 3", "show"));
-		Assert.Contains("music: Titlescreen 0.25", Jobs.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 4", "show"));
-		Assert.Contains("music: (silence) 0.00", Jobs.Do("click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 2", "show"));
-		Assert.Contains("music: SnailDrums 0.10", Jobs.Do("wait 12", "show"));
-		Assert.Contains("music: (silence) 0.00", Jobs.Do("break-joint", "wait 5", "show"));
+		Session.Start();
+		Assert.Contains("music: Titlescreen 0.35", Session.Do("wait 3", "show"));
+		Assert.Contains("music: Titlescreen 0.25", Session.Do("click GUI/Titlescreen/Canvas/ButtonPlay", "wait 4", "show"));
+		Assert.Contains("music: (silence) 0.00", Session.Do("click GUI/LevelSelect/Canvas/ButtonLevelSlot1", "wait 2", "show"));
+		Assert.Contains("music: SnailDrums 0.10", Session.Do("wait 12", "show"));
+		Assert.Contains("music: (silence) 0.00", Session.Do("break-joint", "wait 5", "show"));
 	}
 
-	// ---- Job 15: world scripts in a played level.
+	// ---- World scripts in a played level.
 
 	[Fact]
 	public void AnimalsPayCoinsOnAHitAndLavaThrowsTheVehicleUp()
 	{
 		Game game = Play();
 		Stop();
-		Jobs.Do("collide Cow Transport_1", "collide Cow Transport_1 exit", "collide Fish Hero_1", "collide Fish Hero_1 exit",
+		Session.Do("collide Cow Transport_1", "collide Cow Transport_1 exit", "collide Fish Hero_1", "collide Fish Hero_1 exit",
 			"collide Bird WheelFrontLeft", "collide Bird WheelFrontLeft exit");
 		Assert.Equal(5 + 25 + 25, game.score.countCoinsThisRound);
-		Jobs.Do("trigger Lava Hero_1", "frames 2");
+		Session.Do("trigger Lava Hero_1", "frames 2");
 		Assert.True(Vehicle.velocity.y > 10f);
 		Vector3 bird = GameObject.Find("RootSegments/Flatland(Clone)/Bird").transform.position;
-		Jobs.Do("break-joint", "wait 1", "collide Transport_1 Foliage", "collide Hero_1 Foliage", "collide Spine Foliage", "wait 1");
+		Session.Do("break-joint", "wait 1", "collide Transport_1 Foliage", "collide Hero_1 Foliage", "collide Spine Foliage", "wait 1");
 		Assert.NotEqual(bird, GameObject.Find("RootSegments/Flatland(Clone)/Bird").transform.position);
 	}
 }
