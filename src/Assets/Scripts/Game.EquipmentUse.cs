@@ -274,11 +274,11 @@ public partial class Game : MonoBehaviour
             }
             if (this.inventory.selectedRocket.key == "Rocket_2")
             {
-                float percentageTime;
+                float percentVelocity;
 
                 v = this.goVehicle.rigidbody.velocity;
-                percentageTime = v.magnitude / this.inventory.selectedWheels.wheelsMaxVelocity;
-                this.goRocket.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f) * Time.deltaTime * percentageTime * -800.0f);
+                percentVelocity = v.magnitude / this.inventory.selectedWheels.wheelsMaxVelocity;
+                this.goRocket.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f) * Time.deltaTime * percentVelocity * -800.0f);
                 this.goRocket.transform.Rotate(new Vector3(0.0f, 0.0f, 1.0f) * this.inventory.selectedRocket.beginUseLerpDown * Time.deltaTime * -100.0f);
             }
             if (this.inventory.selectedRocket.key == "Rocket_3")

@@ -66,7 +66,7 @@ public partial class Game : MonoBehaviour {
 			}
 			
 			currentBottomMessage = queueBottomMessages.Dequeue ();
-			GoTweenFlow gtfTemp = new GoTweenFlow ();
+			GoTweenFlow flow = new GoTweenFlow ();
 			
 			GameObject go = GameObject.Find ("GUI/BottomPopup/Canvas/ImageBackgroundBox/TextItemInfo");
 			if (go == null) {
@@ -87,7 +87,7 @@ public partial class Game : MonoBehaviour {
 			go.GetComponent<Text>().text = currentBottomMessage.sMessage;
 			GameObject.Find ("GUI/BottomPopup/Canvas/ImageBackgroundBox/TextItemTitle").GetComponent<Text>().text = currentBottomMessage.sTitle;
 			
-			gtfTemp.insert (0,
+			flow.insert (0,
 				new GoTween (rt, 1,
 					new GoTweenConfig ()
 					.vector3Prop ("localScale", Vector3.one)
@@ -98,7 +98,7 @@ public partial class Game : MonoBehaviour {
 			go = GameObject.Find ("GUI/BottomPopup/Canvas/ImageBackgroundBox/TextItemTitle");
 			rt = go.GetComponent<RectTransform> ();
 			
-			gtfTemp.insert (0,
+			flow.insert (0,
 				new GoTween (rt, 1,
 					new GoTweenConfig ()
 					.vector3Prop ("localScale", Vector3.one)
@@ -106,11 +106,11 @@ public partial class Game : MonoBehaviour {
 				)
 			);
 
-			gtfTemp.autoRemoveOnComplete = true;
-			gtfTemp.setOnCompleteHandler ((c) => {
+			flow.autoRemoveOnComplete = true;
+			flow.setOnCompleteHandler ((c) => {
 				onTweenComplete("shownextbottompopupmessage_complete", "");
 			});
-			gtfTemp.playForward ();
+			flow.playForward ();
 			
 			return;
 		}

@@ -1068,11 +1068,11 @@ public class Level
         return safe;
     }
 
-    private string DetermineSegmentTransition(string A, string B)
+    private string DetermineSegmentTransition(string segment, string nextSegment)
     {
         foreach (Triple<string, string, string> row in this.triplesGrassSegmentTransitionsTable)
         {
-            if (row.First == A && B == row.Second)
+            if (row.First == segment && nextSegment == row.Second)
             {
                 return row.Third;
             }
